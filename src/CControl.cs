@@ -932,12 +932,12 @@ namespace GARVOZA.WCS
                                     haveGoodsSum += _phstate;
                                 }
                             }
-                            if (haveGoodsSum != 0 || havenoGoodsSum != 1)
-                            {
-                                UpdateAheadDetectUnallow(AheadDetectUnallow, minMidx);
-                                return false;
-                            }
                         }
+                    }
+                    if (haveGoodsSum != 0 || havenoGoodsSum != 1)
+                    {
+                        UpdateAheadDetectUnallow(AheadDetectUnallow, minMidx);
+                        return false;
                     }
                 }
                 return true;

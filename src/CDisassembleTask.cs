@@ -1127,7 +1127,7 @@ namespace GARVOZA.WCS
                                     // Shuttle duplicates are matched on F_NumParam1 as well, so
                                     // the same order 7 toward a different target device counts as
                                     // a separate task.
-                                    if (!DeviceAndOrderExitInMonitor(Mankind, ManFID, NewCurDev[0], 2, stackCrood[0]))
+                                    if (!DeviceAndOrderExitInMonitor(Mankind, ManFID, NewCurDev[0], 7, stackCrood[0]))
                                     {
                                         int index = ccf.GetMonitorIndex(ManFID, Mankind);
                                         sql = "INSERT INTO T_Monitor_Task (F_ManageTaskIndex, F_ManageTASKKINDINDEX, F_MonitorIndex," +

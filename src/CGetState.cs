@@ -823,12 +823,12 @@ namespace GARVOZA.WCS
                             if (dvTask.Count > 0 && dvTask[0]["BOX_LABLE"].ToString() != dv[0]["F_BOX_LABLE"].ToString())
                             {
                                 sdo.SendDeviceOrder(3, 0, 0, DeviceIdx, 0);//返回叠盘放行指令
-                                LogUtil.WriteLog("","TaskIdx:"+ TaskIdx.ToString() + ";任务完成叠盘放行;箱号:" + new MonitorTaskService().GetBarCodeFromMonitor(TaskIdx)+ ";当前任务标签: " + dvTask[0]["BOX_LABLE"]);
+                                LogUtil.WriteLog("","TaskIdx:"+ TaskIdx.ToString() + ";任务完成叠盘放行;箱号:" + ccf.GetBarCodeFromMonitor(TaskIdx)+ ";当前任务标签: " + dvTask[0]["BOX_LABLE"]);
                             }
                             else
                             {
                                 sdo.SendDeviceOrder(2, 0, 0, DeviceIdx, 0);
-                                LogUtil.WriteLog("","TaskIdx:"+ TaskIdx.ToString() + ";任务完成叠盘应答;箱号:" + new MonitorTaskService().GetBarCodeFromMonitor(TaskIdx));
+                                LogUtil.WriteLog("","TaskIdx:"+ TaskIdx.ToString() + ";任务完成叠盘应答;箱号:" + ccf.GetBarCodeFromMonitor(TaskIdx));
                             }
                         }
                         else

@@ -233,7 +233,7 @@ namespace GARVOZA.WCS
         /// Returns the next auto manage-task index in the range 1..9997. A stored 5 gives 6, and a
         /// stored 9997 wraps to 1. An empty table starts at 1 and gets a row inserted.
         /// </summary>
-        private int GetAutoManageIdx()
+        internal int GetAutoManageIdx()
         {
             DataSet wms_Index;
             try

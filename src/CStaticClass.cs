@@ -263,6 +263,7 @@ namespace GARVOZA.WCS
             }
             catch (Exception err)
             {
+                GetAllReturnFlag = false;
                 if (FrmControlMonitor.FormInstance.GetObjectText("tsStatus").IndexOf("取得所有光电开关的信号时：" + err.Message) < 0)
                 {
                     FrmControlMonitor.FormInstance.FlashPanit("tsStatus", "取得所有光电开关的信号时：" + err.Message, true);

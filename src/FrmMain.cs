@@ -113,7 +113,7 @@ namespace GARVOZA.WCS
 
         private SpeechVoiceSpeakFlags SpFlags = SpeechVoiceSpeakFlags.SVSFlagsAsync;
 
-        public SpVoice Voice = (SpVoice)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("96749377-3391-11D2-9EE3-00C04F797396")));
+        public SpVoice Voice = new SpVoice();
 
         private CControl cc = new CControl();
 
@@ -194,6 +194,7 @@ namespace GARVOZA.WCS
 
         private void FrmMain_Load(object sender, EventArgs e)
         {
+            SocketService();
         }
 
         private void MITurnOn_Click(object sender, EventArgs e)
@@ -976,7 +977,7 @@ namespace GARVOZA.WCS
             dockPaneStripToolWindowGradient2.InactiveTabGradient = tabGradient15;
             dockPaneStripSkin2.ToolWindowGradient = dockPaneStripToolWindowGradient2;
             dockPanelSkin2.DockPaneStripSkin = dockPaneStripSkin2;
-            this.dockPanel1.Skin = dockPanelSkin2;
+            this.dockPanel1.Theme = new DockTheme(dockPanelSkin2);
             this.dockPanel1.TabIndex = 6;
             // 
             // notifyIcon1

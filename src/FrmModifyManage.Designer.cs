@@ -62,6 +62,7 @@ namespace GARVOZA.WCS
             this.dgvManager.TabIndex = 220;
             this.dgvManager.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvManager_CellMouseDown);
             this.dgvManager.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.dgvManager_DataBindingComplete);
+            this.dgvManager.DataSourceChanged += new System.EventHandler(this.dgvManager_DataSourceChanged);
             // 
             // panel2
             // 
@@ -198,6 +199,7 @@ namespace GARVOZA.WCS
             this.cmManager.Name = "cmManager";
             this.cmManager.RenderMode = System.Windows.Forms.ToolStripRenderMode.Professional;
             this.cmManager.Size = new System.Drawing.Size(189, 136);
+            this.cmManager.Opening += new System.ComponentModel.CancelEventHandler(this.cmManager_Opening);
             // 
             // TSManager
             // 

@@ -124,6 +124,12 @@ namespace GARVOZA.WCS
             this.dgvManager.Columns["F_Status"].Visible = false;
         }
 
+        private void cmManager_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            // Written in the form TSMmanagerOK_Click and its siblings parse.
+            TSManager.Text = dgvManager.CurrentRow == null ? "" : "任务类型：" + dgvManager.CurrentRow.Cells["任务类型"].Value + "；调度任务索引：" + dgvManager.CurrentRow.Cells["调度任务索引"].Value;
+        }
+
         private void dgvManager_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
 
@@ -275,7 +281,7 @@ namespace GARVOZA.WCS
                                 // The Notify result and pallet code are not checked.
                                 // ReturnManageInfo runs next either way unless Notify throws.
                                 var s = uploadStackIODet.Notify(
-                                    iManagerID.ToString(),
+                                    Convert.ToString(GARVOZA.DBUtility.DbHelperSQL.GetSingle("select FMANAGEID from T_Manage_Task where FID=" + iManagerID + " and F_ManageTaskKindIndex=" + iManagerKindIndex)),
                                     frmCellNo,
                                     endCellNo,
                                     out retPalletCode);

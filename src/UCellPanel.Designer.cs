@@ -25,7 +25,7 @@ namespace GARVOZA.WCS
 
         }
 
-        public UCellPanel(Form parent, Control control, Control ctrlShow, Control ctrlBarCode, string where)
+        public UCellPanel(Form parent, Control control, Control ctrlShow, Control ctrlBarCode, string where = "")
             : this()
         {
             this.parentForm = parent;
