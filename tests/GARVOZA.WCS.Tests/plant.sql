@@ -34,16 +34,17 @@ INSERT INTO T_Base_Device_Command (F_DeviceKindIndex, F_DeviceCommandIndex, F_De
     (2, 6, '输送'),
     (10, -1, '-');
 
+-- F_BeDetected '' (not NULL): CDisassembleTask appends it with .ToString()
 DELETE FROM T_Base_Device WHERE F_DeviceIndex <> 65534;
 UPDATE T_Base_Device SET F_DBW2Address = 0, F_DBWGetLength = 64, F_LockedState = 0, F_ErrorCode = 0 WHERE F_DeviceIndex = 65534;
-INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_DeviceName, F_CommType, F_DBW1Address, F_DBW2Address, F_DBWGetLength, F_SplitByte, F_SendOutDetect, F_KeyDevice) VALUES
-    (11001, 1, '机器人', 'OPCClient', 0, 0, 12, NULL, NULL, '1'),
-    (12001, 2, '人工处理口', 'OPCClient', 18, 16, 4, 40, NULL, '1'),
-    (12002, 2, 'RFID站', 'OPCClient', 36, 20, 4, 41, NULL, '0'),
-    (12003, 2, '叠盘机请求', 'OPCClient', 54, 24, 4, 42, NULL, '0'),
-    (12004, 2, '机器人取放点', 'OPCClient', 72, 28, 4, 43, NULL, '0'),
-    (9999, 2, '叠盘机', 'OPCClient', 90, 32, 4, 44, '9999.0', '0'),
-    (18001, 10, '1号巷道', 'OPCClient', NULL, NULL, NULL, NULL, NULL, '0');
+INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_DeviceName, F_CommType, F_DBW1Address, F_DBW2Address, F_DBWGetLength, F_SplitByte, F_SendOutDetect, F_BeDetected, F_KeyDevice) VALUES
+    (11001, 1, '机器人', 'OPCClient', 0, 0, 12, NULL, NULL, '', '1'),
+    (12001, 2, '人工处理口', 'OPCClient', 18, 16, 4, 40, NULL, '', '1'),
+    (12002, 2, 'RFID站', 'OPCClient', 36, 20, 4, 41, NULL, '', '0'),
+    (12003, 2, '叠盘机请求', 'OPCClient', 54, 24, 4, 42, NULL, '', '0'),
+    (12004, 2, '机器人取放点', 'OPCClient', 72, 28, 4, 43, NULL, '', '0'),
+    (9999, 2, '叠盘机', 'OPCClient', 90, 32, 4, 44, '9999.0', '', '0'),
+    (18001, 10, '1号巷道', 'OPCClient', NULL, NULL, NULL, NULL, NULL, '', '0');
 
 DELETE FROM T_Base_StackInfo;
 INSERT INTO T_Base_StackInfo (F_StackIndex) VALUES (11001);
