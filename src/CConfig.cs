@@ -135,6 +135,7 @@ namespace GARVOZA.WCS
                         isGetStateRun = true;
                         CGetState getstate = new CGetState();
                         getstate.GetDeviceState();
+                        getstate.RefreshControlMonitor(0);
                         isGetStateRun = false;
                     }
                 }

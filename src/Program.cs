@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace GARVOZA.WCS
@@ -8,6 +9,9 @@ namespace GARVOZA.WCS
         [STAThread]
         private static void Main()
         {
+            // Mono runs HTTP calls and the HttpServer listener on pool threads; the timer ticks that wait on
+            // CConfig's lock hold pool threads too, so the pool must not make new threads wait.
+            ThreadPool.SetMinThreads(100, 100);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             FrmMain main = FrmMain.FormInstance;
