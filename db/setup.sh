@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# Installs what is missing (mono, Xvfb, MariaDB), configures and starts MariaDB (no systemd needed)
+# Installs what is missing (mono, Xvfb, MariaDB, nc), configures and starts MariaDB (no systemd needed)
 # and loads db/WELVETRA_WCS.sql. Idempotent; run as root.
 set -euo pipefail
 cd "$(dirname "$0")"
 
 missing=()
-for p in mono-devel xvfb xauth mariadb-server; do
+for p in mono-devel xvfb xauth mariadb-server netcat-openbsd; do
     dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep -q 'install ok installed' || missing+=("$p")
 done
 if [ ${#missing[@]} -gt 0 ]; then
@@ -63,5 +63,10 @@ if ! running; then
     running || { tail -n 20 /var/log/mysql/error.log; exit 1; }
 fi
 
+# --keep (the start command) leaves an existing database as it is.
+if [ "${1:-}" = "--keep" ] && mariadb -e 'use WELVETRA_WCS' 2>/dev/null; then
+    echo "setup.sh: MariaDB running, WELVETRA_WCS kept"
+    exit 0
+fi
 mariadb < WELVETRA_WCS.sql
 echo "setup.sh: MariaDB running, WELVETRA_WCS loaded"
