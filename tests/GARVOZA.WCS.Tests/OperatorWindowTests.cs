@@ -6,12 +6,11 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using GARVOZA.Common;
 using GARVOZA.DBUtility;
 using Xunit;
+using static GARVOZA.WCS.Tests.Plant;
 
 namespace GARVOZA.WCS.Tests
 {
@@ -511,72 +510,6 @@ namespace GARVOZA.WCS.Tests
         private static void Click(object form, string handler)
         {
             Call(form, handler, form, EventArgs.Empty);
-        }
-
-        private static void Call(object owner, string method, params object[] args)
-        {
-            try
-            {
-                owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-        }
-
-        /// <summary>
-        /// Answers the message boxes the handlers show, with the given results in order and OK after them, and keeps their
-        /// texts. Under mono a box is a MessageBox+MessageBoxForm in Application.OpenForms; this thread finds it and sets its
-        /// DialogResult on the box's own thread.
-        /// </summary>
-        private sealed class Answers : IDisposable
-        {
-            private readonly Queue<DialogResult> results;
-            private readonly HashSet<Form> answered = new HashSet<Form>();
-            private readonly List<string> texts = new List<string>();
-            private readonly Thread thread;
-            private volatile bool stop;
-
-            public Answers(params DialogResult[] results)
-            {
-                this.results = new Queue<DialogResult>(results);
-                thread = new Thread(Run) { IsBackground = true };
-                thread.Start();
-            }
-
-            public string[] Texts
-            {
-                get { lock (texts) return texts.ToArray(); }
-            }
-
-            private void Run()
-            {
-                while (!stop)
-                {
-                    Thread.Sleep(50);
-                    Form box;
-                    try
-                    {
-                        box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !answered.Contains(f));
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        continue;   // the list changed while it was read
-                    }
-                    if (box == null) continue;
-                    answered.Add(box);
-                    lock (texts) texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                    DialogResult result = results.Count > 0 ? results.Dequeue() : DialogResult.OK;
-                    box.BeginInvoke((Action)(() => box.DialogResult = result));
-                }
-            }
-
-            public void Dispose()
-            {
-                stop = true;
-                thread.Join();
-            }
         }
     }
 }

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using GARVOZA.DataService;
 using GARVOZA.DBUtility;
 using MySqlConnector;
@@ -103,6 +108,98 @@ namespace GARVOZA.WCS.Tests
             BaseDeviceService.AddDeviceErrors();
             BaseDeviceService.AddDeviceInfo();
             CStaticClass.devinfo28 = BaseDeviceService.GetDeviceInfo(65534);
+        }
+
+        /// <summary>Calls a (private) method of owner as the program would, rethrowing what it throws.</summary>
+        public static void Call(object owner, string method, params object[] args)
+        {
+            Call(owner, owner.GetType(), method, args);
+        }
+
+        public static void Call(object owner, Type type, string method, params object[] args)
+        {
+            try
+            {
+                type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Invoke(owner, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+            }
+        }
+
+        public static bool WaitUntil(Func<bool> condition, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Answers the message boxes the program shows, with the given results in order and OK after them, and keeps
+        /// their texts. Under mono a box is a MessageBox+MessageBoxForm in Application.OpenForms; this thread finds it
+        /// and sets its DialogResult on the box's own thread.
+        /// </summary>
+        public sealed class Answers : IDisposable
+        {
+            private readonly Queue<DialogResult> results;
+            private readonly HashSet<Form> answered = new HashSet<Form>();
+            private readonly List<string> texts = new List<string>();
+            private readonly Thread thread;
+            private volatile bool stop;
+
+            public Answers(params DialogResult[] results)
+            {
+                this.results = new Queue<DialogResult>(results);
+                thread = new Thread(Run) { IsBackground = true };
+                thread.Start();
+            }
+
+            public string[] Texts
+            {
+                get { lock (texts) return texts.ToArray(); }
+            }
+
+            /// <summary>True while a box it answered is still on the screen.</summary>
+            public bool Open
+            {
+                get { lock (texts) return answered.Any(f => f.Visible); }
+            }
+
+            private void Run()
+            {
+                while (!stop)
+                {
+                    Thread.Sleep(50);
+                    Form box;
+                    try
+                    {
+                        box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !answered.Contains(f));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue;   // the list changed while it was read
+                    }
+                    if (box == null) continue;
+                    DialogResult result = results.Count > 0 ? results.Dequeue() : DialogResult.OK;
+                    lock (texts)
+                    {
+                        answered.Add(box);
+                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    }
+                    box.BeginInvoke((Action)(() => box.DialogResult = result));
+                }
+            }
+
+            public void Dispose()
+            {
+                stop = true;
+                thread.Join();
+            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -85,13 +84,7 @@ namespace GARVOZA.WCS.Tests
         // Waits (up to 15 s) until the query gives 0
         private static bool Eventually(string countSql)
         {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 15000)
-            {
-                if (Single(countSql) == "0") return true;
-                Thread.Sleep(200);
-            }
-            return false;
+            return Plant.WaitUntil(() => Single(countSql) == "0", 15000);
         }
 
         private static string Post(string json)

@@ -1,16 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using GARVOZA.DBUtility;
 using GARVOZA.MdsAPI.WMS;
 using Xunit;
+using static GARVOZA.WCS.Tests.Plant;
 
 namespace GARVOZA.WCS.Tests
 {
@@ -46,10 +44,12 @@ namespace GARVOZA.WCS.Tests
             Thread driver = new Thread(() =>
             {
                 WaitUntil(() => login.Visible, 20000);
-                Enter(login, "wrong");
-                Form box = NextBox(10000);
-                s.WrongPasswordBox = Answer(box, DialogResult.OK);
-                WaitUntil(() => !box.Visible, 5000);
+                using (Answers box = new Answers(DialogResult.OK))
+                {
+                    Enter(login, "wrong");
+                    WaitUntil(() => box.Texts.Length == 1 && !box.Open, 15000);
+                    s.WrongPasswordBox = box.Texts.FirstOrDefault();
+                }
                 s.LoginOpenAfterWrong = login.Visible;
                 Enter(login, "123");
             }) { IsBackground = true };
@@ -236,34 +236,6 @@ namespace GARVOZA.WCS.Tests
             return DbHelperSQL.GetSingle(sql).ToString();
         }
 
-        private static bool WaitUntil(Func<bool> condition, int milliseconds)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (!condition())
-            {
-                if (DateTime.Now > end) return false;
-                Thread.Sleep(50);
-            }
-            return true;
-        }
-
-        private static void Call(object owner, string method, params object[] args)
-        {
-            Call(owner, owner.GetType(), method, args);
-        }
-
-        private static void Call(object owner, Type type, string method, params object[] args)
-        {
-            try
-            {
-                type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Invoke(owner, args);
-            }
-            catch (TargetInvocationException ex)
-            {
-                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-            }
-        }
-
         // Types the password into the login and clicks 登录, on the login's thread
         private static void Enter(FrmLogin login, string password)
         {
@@ -274,60 +246,15 @@ namespace GARVOZA.WCS.Tests
             }));
         }
 
-        // Message boxes: under mono a MessageBox is a form (MessageBox+MessageBoxForm) in Application.OpenForms
-        private static readonly HashSet<Form> answered = new HashSet<Form>();
-
-        private static Form NextBox(int milliseconds)
-        {
-            Form box = null;
-            WaitUntil(() =>
-            {
-                try
-                {
-                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && !answered.Contains(f));
-                }
-                catch (InvalidOperationException)
-                {
-                    // the list changed while it was read
-                }
-                return box != null;
-            }, milliseconds);
-            return box;
-        }
-
-        // Answers the box on its own thread; returns its text
-        private static string Answer(Form box, DialogResult result)
-        {
-            if (box == null) return null;
-            answered.Add(box);
-            box.BeginInvoke((Action)(() => box.DialogResult = result));
-            return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-        }
-
-        // Runs action on this thread, answering each box it shows with result; the boxes' texts
+        // Runs action on this thread, answering its boxes with result, then OK; the boxes' texts
         private static string[] WithBoxes(DialogResult result, Action action)
         {
-            List<string> texts = new List<string>();
-            ManualResetEvent done = new ManualResetEvent(false);
-            Thread answerer = new Thread(() =>
-            {
-                while (!done.WaitOne(0))
-                {
-                    Form box = NextBox(100);
-                    if (box != null) texts.Add(Answer(box, result));
-                }
-            }) { IsBackground = true };
-            answerer.Start();
-            try
+            Answers boxes;
+            using (boxes = new Answers(result))
             {
                 action();
             }
-            finally
-            {
-                done.Set();
-                answerer.Join();
-            }
-            return texts.ToArray();
+            return boxes.Texts;
         }
     }
 }
