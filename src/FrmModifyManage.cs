@@ -281,7 +281,8 @@ namespace GARVOZA.WCS
                                 // The Notify result and pallet code are not checked.
                                 // ReturnManageInfo runs next either way unless Notify throws.
                                 var s = uploadStackIODet.Notify(
-                                    Convert.ToString(GARVOZA.DBUtility.DbHelperSQL.GetSingle("select FMANAGEID from T_Manage_Task where FID=" + iManagerID + " and F_ManageTaskKindIndex=" + iManagerKindIndex)),
+                                    Convert.ToString(GARVOZA.DBUtility.DbHelperSQL.GetSingle("select FMANAGEID from T_Manage_Task where FID=@FID and F_ManageTaskKindIndex=@kind",
+                                        new System.Data.SqlClient.SqlParameter("@FID", iManagerID), new System.Data.SqlClient.SqlParameter("@kind", iManagerKindIndex))),
                                     frmCellNo,
                                     endCellNo,
                                     out retPalletCode);

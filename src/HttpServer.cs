@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -117,8 +118,8 @@ namespace GARVOZA.WCS
             }
             DataView dv = DbHelperSQL.Query("select T_Monitor_Task.F_MonitorIndex,T_Monitor_Task.F_DeviceIndex from T_Monitor_Task,T_Base_Device"
                 + " where T_Monitor_Task.F_DeviceIndex=T_Base_Device.F_DeviceIndex and T_Base_Device.F_DeviceKindIndex=1"
-                + " and T_Monitor_Task.F_DeviceCommandIndex in (4,5) and T_Monitor_Task.F_ManageTaskIndex=" + fid.ToString()
-                + " order by T_Monitor_Task.F_MonitorIndex asc").Tables[0].DefaultView;
+                + " and T_Monitor_Task.F_DeviceCommandIndex in (4,5) and T_Monitor_Task.F_ManageTaskIndex=@fid"
+                + " order by T_Monitor_Task.F_MonitorIndex asc", new SqlParameter("@fid", fid)).Tables[0].DefaultView;
             if (dv.Count == 0)
             {
                 return Reply("1", "没有调度任务" + fid.ToString() + "的机器人指令");

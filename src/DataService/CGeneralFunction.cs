@@ -1,4 +1,5 @@
 using System.Data;
+using System.Data.SqlClient;
 using GARVOZA.DBUtility;
 
 namespace GARVOZA.DataService
@@ -20,9 +21,10 @@ namespace GARVOZA.DataService
         public static string[] GetDoubleForkMonitorInfo(int monitorIndex, int deviceIndex)
         {
             DataView dv = DbHelperSQL.Query("SELECT p.F_MonitorIndex, p.F_ManageTaskIndex, p.F_DeviceIndex FROM T_Monitor_Task m, T_Manage_Task t, T_Monitor_Task p"
-                + " WHERE m.F_MonitorIndex=" + monitorIndex + " AND t.FID=m.F_ManageTaskIndex AND t.F_ManageTaskKindIndex=m.F_ManageTaskKindIndex"
+                + " WHERE m.F_MonitorIndex=@F_MonitorIndex AND t.FID=m.F_ManageTaskIndex AND t.F_ManageTaskKindIndex=m.F_ManageTaskKindIndex"
                 + " AND t.F_RELATIVECONTORLID<>-1 AND p.F_ManageTaskIndex=t.F_RELATIVECONTORLID AND p.F_ManageTaskKindIndex=m.F_ManageTaskKindIndex"
-                + " AND p.F_DeviceIndex=" + deviceIndex + " AND p.F_DeviceCommandIndex=m.F_DeviceCommandIndex").Tables[0].DefaultView;
+                + " AND p.F_DeviceIndex=@F_DeviceIndex AND p.F_DeviceCommandIndex=m.F_DeviceCommandIndex",
+                new SqlParameter("@F_MonitorIndex", monitorIndex), new SqlParameter("@F_DeviceIndex", deviceIndex)).Tables[0].DefaultView;
             if (dv.Count == 0) return null;
             return new string[] { dv[0]["F_MonitorIndex"].ToString(), dv[0]["F_ManageTaskIndex"].ToString(), dv[0]["F_DeviceIndex"].ToString() };
         }
@@ -31,7 +33,8 @@ namespace GARVOZA.DataService
         public static bool DoubleForkIfSync(int monitorIndex, int deviceIndex, int deviceKind)
         {
             string[] pair = GetDoubleForkMonitorInfo(monitorIndex, deviceIndex);
-            return pair != null && DbHelperSQL.Exists("SELECT F_MonitorIndex FROM T_Monitor_Task WHERE F_Status>0 AND F_MonitorIndex=" + pair[0]);
+            return pair != null && DbHelperSQL.Exists("SELECT F_MonitorIndex FROM T_Monitor_Task WHERE F_Status>0 AND F_MonitorIndex=@F_MonitorIndex",
+                new SqlParameter("@F_MonitorIndex", pair[0]));
         }
     }
 }

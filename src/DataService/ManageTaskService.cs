@@ -11,13 +11,14 @@ namespace GARVOZA.DataService
         /// <summary>The control task type (FCONTROLTASKTYPE: 1 inbound, 2 outbound, 3 move) of a manage task, -1 when it is gone.</summary>
         public int GetTypeIndex(int manageFid)
         {
-            object type = DbHelperSQL.GetSingle("SELECT FCONTROLTASKTYPE FROM T_Manage_Task WHERE FID=" + manageFid);
+            object type = DbHelperSQL.GetSingle("SELECT FCONTROLTASKTYPE FROM T_Manage_Task WHERE FID=@FID", new SqlParameter("@FID", manageFid));
             return type == null ? -1 : Convert.ToInt32(type);
         }
 
         public int GetExceptionNOFromManageTask(int fid, int manageTaskKindIndex)
         {
-            object no = DbHelperSQL.GetSingle("SELECT FExceptionNO FROM T_Manage_Task WHERE FID=" + fid + " AND F_ManageTaskKindIndex=" + manageTaskKindIndex);
+            object no = DbHelperSQL.GetSingle("SELECT FExceptionNO FROM T_Manage_Task WHERE FID=@FID AND F_ManageTaskKindIndex=@kind",
+                new SqlParameter("@FID", fid), new SqlParameter("@kind", manageTaskKindIndex));
             return no == null ? 0 : Convert.ToInt32(no);
         }
 
