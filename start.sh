@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# Starts the program with its stand-ins: MariaDB (the schema and the demo plant of the tests on the first run),
+# Starts the program with its stand-ins: MariaDB (the schema and the demo plant db/plant.sql on the first run),
 # stubs/Hosts (PLC, WMS and robot system on loopback) and GARVOZA.WCS, under xvfb-run when there is no display.
 set -euo pipefail
 cd "$(dirname "$0")"
 bash db/setup.sh --keep
 if [ "$(mariadb -N -e 'select count(*) from WELVETRA_WCS.T_Base_Device')" -le 1 ]; then
-    mariadb WELVETRA_WCS < tests/GARVOZA.WCS.Tests/plant.sql
+    mariadb WELVETRA_WCS < db/plant.sql
 fi
 dotnet build stubs/Hosts/Hosts.csproj -v q -nologo
 dotnet build src/GARVOZA.WCS.csproj -v q -nologo

@@ -15,7 +15,7 @@ using MySqlConnector;
 namespace GARVOZA.WCS.Tests
 {
     /// <summary>
-    /// The shared test plant: plant.sql in WELVETRA_WCS, the program's start-up caches, and the stand-ins of
+    /// The shared test plant: db/plant.sql in WELVETRA_WCS, the program's start-up caches, and the stand-ins of
     /// stubs/Hosts (PLC, WMS, robot system) started once in this process on the App.config addresses.
     /// A test class calls Reset() before each test; the WMS stand-in keeps its locations for the whole run.
     /// </summary>
