@@ -380,7 +380,7 @@ namespace GARVOZA.WCS
             else
             {
                 //判断是否为盘点
-                var manageTask = DbHelperSQL.Query("select top 10 * from t_manage_task where FMANAGEID=" + monitorTask[0]["F_TASK_NO"].ToString()).Tables[0].DefaultView;
+                var manageTask = DbHelperSQL.Query("select top 10 * from t_manage_task where FMANAGEID='" + monitorTask[0]["F_TASK_NO"].ToString() + "'").Tables[0].DefaultView;
               
                 //生成任务单后，判断任务与最近生成的任务单是否冲突，未冲突则继续执行
                 bool flag = true;

@@ -164,6 +164,20 @@ namespace GARVOZA.WCS.Tests
         }
 
         [Fact]
+        public void AnInventoryBatchBecomesOneCountOrderSentOnce()
+        {
+            DbHelperSQL.ExecuteSql("update T_Warehouse set F_TASK_NO='INV1', F_TASK_TYPE='Inventory'");
+            Tasks(1, 2, 18001, 9999, "961:01-01-01", "962:01-01-02");
+            DbHelperSQL.ExecuteSql("update T_Manage_Task set FMANAGEID='INV1'");
+            CControl_Model.lastBatchFids.Clear();
+
+            string[] calls = RobotCalls(() => { new CControl().StartOrder(); new CControl().StartOrder(); });
+
+            Assert.Single(calls);
+            Assert.Matches(@"^robot: create -> task \d+, appendflag False, boxes: B961 \(FID 961\) 01-01-01->12004, B962 \(FID 962\) 01-01-02->12004$", calls[0]);
+        }
+
+        [Fact]
         public void InboundTasksGoToTheRobotFiveBoxesAnOrderAndTheReportsCompleteThem()
         {
             DbHelperSQL.ExecuteSql("update T_InTask_QTY set `count`=10");   // more boxes announced
