@@ -72,7 +72,7 @@ namespace GARVOZA.WCS
                    myTaskIndex = GetMonitorIndex(managerTaskIndex, managerTaskKindIndex);
                }
                // UpdateMonitorIndex updates without a WHERE clause, so the table is meant to hold
-               // one row. If it is empty nothing is stored, and the next call restarts at 1.
+               // one row. If it is empty the row is created.
                UpdateMonitorIndex(myTaskIndex);
                return myTaskIndex;
            }
@@ -128,7 +128,10 @@ namespace GARVOZA.WCS
            //由于宏变量对于不同的线程来说使用的是同一变量，由于更新资料库不是同步的，
            //每次读资料库均有可能读到的是一样的索引，这样资料就会存在错误
            //先从资料库读资料，然后再将更新后的值写入资料库，这样每次从资料库读取的索引均不同。
-           DbHelperSQL.ExecuteSql("update T_Base_Monitor_Task_Index set F_MonitorIndex=" + MonitorIndex);
+           if (DbHelperSQL.ExecuteSql("update T_Base_Monitor_Task_Index set F_MonitorIndex=" + MonitorIndex) == 0)
+           {
+               DbHelperSQL.ExecuteSql("insert into T_Base_Monitor_Task_Index (F_MonitorIndex) values (@F_MonitorIndex)", new System.Data.SqlClient.SqlParameter("@F_MonitorIndex", MonitorIndex));
+           }
            #endregion
        }
        
@@ -226,8 +229,7 @@ namespace GARVOZA.WCS
            try
            {
                MyDataView = DbHelperSQL.Query("select F_ManageTaskIndex from T_Base_Manage_Task_Index_Temp_Task").Tables[0].DefaultView;
-               // Updates the counter row when present and creates it on first use, so this
-               // counter, unlike the monitor index counter, keeps working on an empty table.
+               // Updates the counter row when present and creates it on first use.
                if (MyDataView.Count > 0)
                {
                    DbHelperSQL.ExecuteSql("UPDATE T_Base_Manage_Task_Index_Temp_Task SET F_ManageTaskIndex =" + fid);

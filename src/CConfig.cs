@@ -113,13 +113,14 @@ namespace GARVOZA.WCS
                     {
                         CStaticClass.GetAllReturns();
                     }
-                    FrmControlMonitor.FormInstance.label12.Text = "GetAllReturn300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                    string label12Text = "GetAllReturn300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                    FrmControlMonitor.FormInstance.RunOnUi(() => FrmControlMonitor.FormInstance.label12.Text = label12Text);
         }
         /// <summary>
         /// 用于判断线程是否正在获取状态
         /// </summary>
 
-        static bool isGetStateRun = false;
+        static int isGetStateRun = 0;
         /// <summary>
         /// 获得状态
         /// </summary>
@@ -129,19 +130,20 @@ namespace GARVOZA.WCS
 
                 if (CStaticClass.Order)
                 {
-                    // Skips the tick while the previous state poll is still running.
-                    if (!isGetStateRun)
+                    // Skips the tick while the previous state poll is still running. The flag is
+                    // tested and set in one step, so two ticks cannot both pass.
+                    if (Interlocked.CompareExchange(ref isGetStateRun, 1, 0) == 0)
                     {
-                        isGetStateRun = true;
                         CGetState getstate = new CGetState();
                         getstate.GetDeviceState();
                         getstate.RefreshControlMonitor(0);
-                        isGetStateRun = false;
+                        isGetStateRun = 0;
                     }
                 }
             try
             {
-                FrmControlMonitor.FormInstance.label82.Text = "nGetState300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                string label82Text = "nGetState300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                FrmControlMonitor.FormInstance.RunOnUi(() => FrmControlMonitor.FormInstance.label82.Text = label82Text);
             }
             catch (Exception etx)
             {
@@ -172,7 +174,8 @@ namespace GARVOZA.WCS
                     }
                 try
                 {
-                    FrmControlMonitor.FormInstance.label63.Text = "Control300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                    string label63Text = "Control300:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;
+                    FrmControlMonitor.FormInstance.RunOnUi(() => FrmControlMonitor.FormInstance.label63.Text = label63Text);
                 }
                 catch (Exception etx)
                 {
@@ -193,7 +196,8 @@ namespace GARVOZA.WCS
                             myResult = CDisassembleTask.MyTaskIntoSteps();
                         }
                     }
-                FrmControlMonitor.FormInstance.label79.Text = "Disassemble900:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;//GetCurrentThreadId就是Thread.CurrentThread.GetHashCode(),ManagedThreadId更简单
+                string label79Text = "Disassemble900:" + (DateTime.Now - tmpTime).TotalMilliseconds + "|" + Thread.CurrentThread.ManagedThreadId;//GetCurrentThreadId就是Thread.CurrentThread.GetHashCode(),ManagedThreadId更简单
+                FrmControlMonitor.FormInstance.RunOnUi(() => FrmControlMonitor.FormInstance.label79.Text = label79Text);
         }
     }   
 }

@@ -183,17 +183,17 @@ namespace GARVOZA.WCS
                                 box.rgsTaskId = int.Parse(stationOutIntask[i]["FID"].ToString());
                                 boxList1.Add(box);
                                 appendOrder.boxlist = boxList1;
-                                // The append response is not checked. The manage task is set to
-                                // status 2 and its monitor step to 2 whatever the robot system
-                                // replies.
+                                // Only an accepted append sets the manage task to status 2 and its
+                                // monitor step to 2. A refused one stays at 0 for the next pass.
                                 AppendCompleteCancelResponse appendOrderResponse = SendDataToAgv.SendSuperaddTaskToAgv(appendOrder);
-
-                                DbHelperSQL.ExecuteSql("update t_manage_task set FStatus = '2'  where fid=" + stationOutIntask[i]["FID"]?.ToString());
-                                DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(stationOutIntask[i]["FID"]).ToString());
-                                // The order is closed on the last pending row or when i % 5 == 0.
-                                // Inside this else branch i % 5 is never 0, so in practice only
-                                // the last row closes an open batch here.
-                                if (i == stationOutIntask.Count - 1 || i % 5 == 0)
+                                if (appendOrderResponse.code == "0")
+                                {
+                                    DbHelperSQL.ExecuteSql("update t_manage_task set FStatus = '2'  where fid=" + stationOutIntask[i]["FID"]?.ToString());
+                                    DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(stationOutIntask[i]["FID"]).ToString());
+                                }
+                                // The order is closed on the last pending row or on the fifth row
+                                // of its batch (i % 5 == 4).
+                                if (i == stationOutIntask.Count - 1 || i % 5 == 4)
                                 {
                                     CompleteOrder completeOrder = new CompleteOrder();
                                     completeOrder.taskid = FrmMain.taskId;
@@ -211,9 +211,8 @@ namespace GARVOZA.WCS
                             try
                             {
                                 // The grouping includes F_MonitorIndex, so each group holds one
-                                // row. "top 1" with no ORDER BY does not by itself guarantee that
-                                // the lowest index comes back.
-                                query1 = "select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where " + sqlConditions + " and F_ManageTaskIndex = " + dv[i]["MIndex"]?.ToString() + " GROUP BY F_MonitorIndex, F_Status";
+                                // row. The ORDER BY makes "top 1" the lowest index.
+                                query1 = "select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where " + sqlConditions + " and F_ManageTaskIndex = " + dv[i]["MIndex"]?.ToString() + " GROUP BY F_MonitorIndex, F_Status order by F_MonitorIndex";
                                 dv1 = DbHelperSQL.Query(query1).Tables[0].DefaultView;
                                 if (dv1.Count > 0)
                                 {
@@ -257,6 +256,7 @@ namespace GARVOZA.WCS
                                                         if (num == 0)
                                                         {
                                                             createOrder.appendflag = false;
+                                                            FrmMain.taskCount = -1;
                                                         }
                                                     }
                                                     var boxList = new List<BoxList>();
@@ -267,13 +267,19 @@ namespace GARVOZA.WCS
                                                     box.rgsTaskId = int.Parse(manageTaskDetail[0]["FID"].ToString());
                                                     boxList.Add(box);
                                                     createOrder.boxlist = boxList;
-                                                    // The create response code is never checked before
-                                                    // result.taskid is read. If result is null, this
-                                                    // throws and the catch below records the error.
+                                                    // Only a create answered with code "0" stores the task
+                                                    // id and marks the robot step sent. On failure the
+                                                    // box stays unsent and opens a new order next time.
                                                     CreateOrderResponse createOrderResponse = SendDataToAgv.SendFirstInTaskToAgv(createOrder);
-
-                                                    FrmMain.taskId = createOrderResponse.result.taskid;
-                                                    DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(manageTaskDetail[0]["FID"]).ToString());
+                                                    if (createOrderResponse.code == "0")
+                                                    {
+                                                        FrmMain.taskId = createOrderResponse.result.taskid;
+                                                        DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(manageTaskDetail[0]["FID"]).ToString());
+                                                    }
+                                                    else
+                                                    {
+                                                        FrmMain.taskCount = -1;
+                                                    }
                                                 }
                                                 else
                                                 {
@@ -288,7 +294,16 @@ namespace GARVOZA.WCS
                                                     boxList.Add(box);
                                                     appendOrder.boxlist = boxList;
                                                     AppendCompleteCancelResponse appendOrderResponse = SendDataToAgv.SendSuperaddTaskToAgv(appendOrder);
-                                                    DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(manageTaskDetail[0]["FID"]).ToString());
+                                                    // A refused append leaves the box unsent; it opens a
+                                                    // new order next time.
+                                                    if (appendOrderResponse.code == "0")
+                                                    {
+                                                        DbHelperSQL.ExecuteSql("update t_monitor_task set F_Status=2 where F_DeviceCommandIndex=4 and F_ManageTaskIndex=" + Convert.ToInt32(manageTaskDetail[0]["FID"]).ToString());
+                                                    }
+                                                    else
+                                                    {
+                                                        FrmMain.taskCount = -1;
+                                                    }
 
                                                     // After an append, the order is closed when the
                                                     // inbound count reaches 0. When T_InTask_QTY has no
@@ -303,6 +318,7 @@ namespace GARVOZA.WCS
                                                             CompleteOrder completeOrder = new CompleteOrder();
                                                             completeOrder.taskid = FrmMain.taskId;
                                                             AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                                            FrmMain.taskCount = -1;
                                                         }
                                                     }
                                                     else
@@ -312,14 +328,17 @@ namespace GARVOZA.WCS
                                                             CompleteOrder completeOrder = new CompleteOrder();
                                                             completeOrder.taskid = FrmMain.taskId;
                                                             AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                                            FrmMain.taskCount = -1;
                                                         }
                                                     }
                                                 }
                                                 FrmMain.taskCount++;
                                                 // After every fifth inbound box the open order is
                                                 // closed. The next box then finds taskCount % 5 == 0
-                                                // and opens a new one.
-                                                if (FrmMain.taskCount % 5 == 0)
+                                                // and opens a new one. An order closed above (last
+                                                // box) or a refused call set the count to -1, so it is
+                                                // 0 here: no close, and the next box opens a new order.
+                                                if (FrmMain.taskCount > 0 && FrmMain.taskCount % 5 == 0)
                                                 {
                                                     CompleteOrder completeOrder = new CompleteOrder();
                                                     completeOrder.taskid = FrmMain.taskId;
@@ -426,9 +445,12 @@ namespace GARVOZA.WCS
                         boxList.Add(box);
                     }
                     createOrder.boxlist = boxList;
-                    // The response is not checked. The FIDs are already recorded, so a failed send
-                    // is not retried by this branch.
+                    // A failed send forgets the recorded FIDs, so the next pass sends the order again.
                     CreateOrderResponse createOrderResponse = SendDataToAgv.SendOutOrInvTasksToAgv(createOrder);
+                    if (createOrderResponse.code != "0")
+                    {
+                        CControl_Model.lastBatchFids.Clear();
+                    }
                 }
 
                 DataView dv = DbHelperSQL.Query(query).Tables[0].DefaultView;
@@ -438,7 +460,7 @@ namespace GARVOZA.WCS
                     {
                         try
                         {
-                            query1 = "select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where " + sqlConditions + " and F_ManageTaskIndex = " + dv[i]["MIndex"]?.ToString() + " GROUP BY F_MonitorIndex, F_Status";
+                            query1 = "select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where " + sqlConditions + " and F_ManageTaskIndex = " + dv[i]["MIndex"]?.ToString() + " GROUP BY F_MonitorIndex, F_Status order by F_MonitorIndex";
                             dv1 = DbHelperSQL.Query(query1).Tables[0].DefaultView;
 
 

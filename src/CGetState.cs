@@ -187,10 +187,10 @@ namespace GARVOZA.WCS
             try
             {
                 _CurrentStates = CStaticClass.GetDeviceState(DeviceIdx);
-                // The array must hold at least the run state at index 1. Index 2 is read below as
-                // the monitor task index. A missing or short reading skips this device for this
-                // poll without touching the database.
-                if (_CurrentStates == null || _CurrentStates.Length < 2)
+                // The array must hold the run state at index 1 and, at index 2, the monitor task
+                // index read below. A missing or short reading skips this device for this poll
+                // without touching the database.
+                if (_CurrentStates == null || _CurrentStates.Length < 3)
                 {
                     return;
                 }

@@ -261,8 +261,9 @@ namespace GARVOZA.WCS
                 dv = GARVOZA.DBUtility.DbHelperSQL.Query("select F_ManageTaskIndex from T_Base_Manage_Task_Index_Auto_Task").Tables[0].DefaultView;
                 if (dv.Count > 0)
                 {
-                    // The stored value is only updated when the new index is larger than it.
-                    if (F_ManageTaskIndex > int.Parse(dv[0]["F_ManageTaskIndex"].ToString()))
+                    // The stored value is updated when the new index differs from it, so the wrap
+                    // to 1 is stored too.
+                    if (F_ManageTaskIndex != int.Parse(dv[0]["F_ManageTaskIndex"].ToString()))
                     {
                         GARVOZA.DBUtility.DbHelperSQL.ExecuteSql("UPDATE T_Base_Manage_Task_Index_Auto_Task SET F_ManageTaskIndex =" + F_ManageTaskIndex);
                     }

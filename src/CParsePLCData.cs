@@ -140,17 +140,20 @@ namespace GARVOZA.WCS
 								// reads 12037 and 12036.
 								int x = GetDevicePhotoelectric(Convert.ToInt32(deviceinfo.DeviceIndex.ToString()+"7"));	//1为运行状态，0为停止状态
 								deviceinfo.RunState = x;
-								if(UpdateErrorCodeFlag)
+								// Error 0 and open routes are written here only while the alarm bit
+								// is clear, so an alarmed device keeps error 97 and closed routes.
+								bool alarm = GetDevicePhotoelectric(Convert.ToInt32(deviceinfo.DeviceIndex.ToString()+"6")) == 1;
+								if(UpdateErrorCodeFlag && !alarm)
 								{
 									UpdateErrorCode(deviceinfo.DeviceIndex,0);
 									AlterRoute(deviceinfo.DeviceIndex,0);
 								}
-								if(deviceinfo.ErrorCode!=0)
+								if(deviceinfo.ErrorCode!=0 && !alarm)
 									AlterRoute(deviceinfo.DeviceIndex,0);
 								int errCodeTemp=0;
 								// An alarm bit of 1 sets RunState 2 and error 97. Otherwise the
 								// error code falls back to 0 below, which reopens routes.
-								if(GetDevicePhotoelectric(Convert.ToInt32(deviceinfo.DeviceIndex.ToString()+"6")) == 1)	//如果报警，则设置其运行状态和超时状态为报警
+								if(alarm)	//如果报警，则设置其运行状态和超时状态为报警
 								{
 									if(UpdateErrorCodeFlag)
 									{
@@ -421,16 +424,15 @@ namespace GARVOZA.WCS
 						int setPlace = 0;
 						string[] strBind;
 						// The binding string has the form "device.bit", for example "1203.2". A
-						// string without a dot throws on strBind[1], which ends the whole pass for
-						// all remaining devices.
-						if(deviceinfo.BindingDevice!=null)	//检查工位绑定的输送线有无物件
+						// string without a dot is read as no binding.
+						if(deviceinfo.BindingDevice!=null && deviceinfo.BindingDevice.Contains("."))	//检查工位绑定的输送线有无物件
 						{
 							strBind = deviceinfo.BindingDevice.Split(charSeparator);
 							Int32.TryParse(strBind[0],out setDeviceIndex);
 							Int32.TryParse(strBind[1],out setPlace);
 							intBind = GetDevicePhotoelectric(setDeviceIndex,setPlace);
 						}
-						if(deviceinfo.BindingDeviceOut!=null)	//检查工位绑定的输落线有无物件
+						if(deviceinfo.BindingDeviceOut!=null && deviceinfo.BindingDeviceOut.Contains("."))	//检查工位绑定的输落线有无物件
 						{
 							//其中1个为有，则就有
 							strBind = deviceinfo.BindingDeviceOut.Split(charSeparator);
@@ -438,9 +440,8 @@ namespace GARVOZA.WCS
 							Int32.TryParse(strBind[1],out setPlace);
 							intBindOut = GetDevicePhotoelectric(setDeviceIndex,setPlace);
 						}
-						// A -1 read error from one binding can cancel a 1 from the other, so the
-						// sum can be 0 while one binding has goods.
-						if((intBind+intBindOut)>0)	//如果绑定位有1个是有的，则设备的有物料表示为有
+						// A -1 read error from one binding does not cancel a 1 from the other.
+						if(intBind>0 || intBindOut>0)	//如果绑定位有1个是有的，则设备的有物料表示为有
 						{
 							deviceinfo.HaveGoods = true;
 						}
@@ -500,11 +501,9 @@ namespace GARVOZA.WCS
 							
 							try
 							{
-								// The "u" format ends in "Z". Both Substring calls remove the last
-								// two characters, leaving "yyyy-MM-dd HH:mm:". The seconds are cut
-								// short to one digit.
+								// The "u" format ends in "Z", which is removed, leaving
+								// "yyyy-MM-dd HH:mm:ss".
 								string dstr=System.DateTime.Now.ToString("u");
-								dstr=dstr.Substring(0,dstr.Length-1);
 								dstr=dstr.Substring(0,dstr.Length-1);
 
 								string exesql="";
@@ -774,14 +773,15 @@ namespace GARVOZA.WCS
 									intState[1] = CStaticClass.AllReturns[setStart+1];								//错误码
 									intState[2] = (CStaticClass.AllReturns[setStart+2] << 8) + CStaticClass.AllReturns[setStart+3];	//当前任务号
 									// The coordinate is assembled from bytes 4..7 with byte 7
-									// lowest. Byte 4 is added without a shift, so it does not land
-									// in the top byte. For example, bytes 4..7 = 0,0,1,2 give
-									// 2+(1<<8)=258.
-									intState[3] = CStaticClass.AllReturns[setStart+7] + (CStaticClass.AllReturns[setStart+6] << 8) + (CStaticClass.AllReturns[setStart+5] << 16) + CStaticClass.AllReturns[setStart+4];	//当前X坐标
-									intState[4] = CStaticClass.AllReturns[setStart+11] + (CStaticClass.AllReturns[setStart+10] << 8) + (CStaticClass.AllReturns[setStart+9] << 16) + CStaticClass.AllReturns[setStart+8];	//当前行走方向Y坐标
+									// lowest and byte 4 highest. For example, bytes 4..7 = 0,0,1,2
+									// give 2+(1<<8)=258.
+									intState[3] = CStaticClass.AllReturns[setStart+7] + (CStaticClass.AllReturns[setStart+6] << 8) + (CStaticClass.AllReturns[setStart+5] << 16) + (CStaticClass.AllReturns[setStart+4] << 24);	//当前X坐标
+									intState[4] = CStaticClass.AllReturns[setStart+11] + (CStaticClass.AllReturns[setStart+10] << 8) + (CStaticClass.AllReturns[setStart+9] << 16) + (CStaticClass.AllReturns[setStart+8] << 24);	//当前行走方向Y坐标
 									intState[5] = deviceIdx;																//设备号
 									break;
 								case "2":
+								case "3":
+								case "7":
 									intState[0] = CStaticClass.AllReturns[setStart];
 									intState[1] = CStaticClass.AllReturns[setStart+1];
 									intState[2] = (CStaticClass.AllReturns[setStart+2] << 8) + CStaticClass.AllReturns[setStart+3];

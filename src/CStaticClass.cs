@@ -239,6 +239,7 @@ namespace GARVOZA.WCS
                 //控制柜不查询PLC
                 if (devinfo28.DeviceIndex == 11001)
                 {
+                    GetAllReturnFlag = false;
                     return;
                 }
                 #endregion
@@ -264,6 +265,7 @@ namespace GARVOZA.WCS
             catch (Exception err)
             {
                 GetAllReturnFlag = false;
+                AllReturns = null;
                 if (FrmControlMonitor.FormInstance.GetObjectText("tsStatus").IndexOf("取得所有光电开关的信号时：" + err.Message) < 0)
                 {
                     FrmControlMonitor.FormInstance.FlashPanit("tsStatus", "取得所有光电开关的信号时：" + err.Message, true);
@@ -699,13 +701,12 @@ namespace GARVOZA.WCS
                                     Status[1] = AllReturns[ReadCount + 1];
                                     Status[2] = (AllReturns[ReadCount + 2] << 8) + AllReturns[ReadCount + 3];
                                     // Four bytes are combined with byte +7 as the lowest, +6
-                                    // shifted by 8 and +5 shifted by 16. Byte +4 is added without
-                                    // a shift. For example, bytes +4..+7 of 0,0,1,2 give 1*256+2 =
-                                    // 258.
-                                    Status[3] = AllReturns[ReadCount + 7] + (AllReturns[ReadCount + 6] << 8) + (AllReturns[ReadCount + 5] << 16) + (AllReturns[ReadCount + 4]);
+                                    // shifted by 8, +5 by 16 and +4 by 24. For example, bytes
+                                    // +4..+7 of 0,0,1,2 give 1*256+2 = 258.
+                                    Status[3] = AllReturns[ReadCount + 7] + (AllReturns[ReadCount + 6] << 8) + (AllReturns[ReadCount + 5] << 16) + (AllReturns[ReadCount + 4] << 24);
                                     // Same layout as Status[3], one word further on: byte +11 is
-                                    // the lowest, and byte +8 is added without a shift.
-                                    Status[4] = AllReturns[ReadCount + 11] + (AllReturns[ReadCount + 10] << 8) + (AllReturns[ReadCount + 9] << 16) + (AllReturns[ReadCount + 8]);
+                                    // the lowest and byte +8 the highest.
+                                    Status[4] = AllReturns[ReadCount + 11] + (AllReturns[ReadCount + 10] << 8) + (AllReturns[ReadCount + 9] << 16) + (AllReturns[ReadCount + 8] << 24);
                                     Status[5] = deviceIdx;
 
                                     // Only Status[0..2] are compared, so a change in Status[3] or

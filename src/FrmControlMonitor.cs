@@ -42,7 +42,7 @@ namespace GARVOZA.WCS
             _formInstance = this;
         }
 
-        private void RunOnUi(Action action)
+        public void RunOnUi(Action action)
         {
             if (InvokeRequired)
             {

@@ -1,7 +1,9 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -81,6 +83,25 @@ namespace GARVOZA.WCS.Tests
                 .Select(l => Regex.Replace(l, @"create order \d+ ->", "create ->")).ToArray();
         }
 
+        // Runs action while ZhiQianUrl points at a closed port: every call to the robot system fails. Under mono the
+        // settings are read from the configuration that the configuration system keeps.
+        private static void RobotDown(Action action)
+        {
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Configuration config = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+            KeyValueConfigurationElement setting = config.AppSettings.Settings["ZhiQianUrl"];
+            string url = setting.Value;
+            setting.Value = "http://127.0.0.1:1/zhiqian/";
+            try
+            {
+                action();
+            }
+            finally
+            {
+                setting.Value = url;
+            }
+        }
+
         // Waits (up to 15 s) until the query gives 0
         private static bool Eventually(string countSql)
         {
@@ -137,30 +158,81 @@ namespace GARVOZA.WCS.Tests
         }
 
         [Fact]
-        public void OutboundTasksBecomeOneRobotOrderAndTheReportsCompleteThem()
+        public void OutboundTasksBecomeRobotOrdersOfFiveAndTheReportsCompleteThem()
         {
             // Kind 2 (auto tasks, FrmAutoCommand): their completion reports nothing to the WMS
-            Tasks(2, 2, 18001, 9999, "931:01-01-01", "932:01-01-02", "933:01-02-01", "934:01-02-02", "935:01-03-01");
+            Tasks(2, 2, 18001, 9999, "931:01-01-01", "932:01-01-02", "933:01-02-01", "934:01-02-02", "935:01-03-01", "936:01-03-02");
 
             string[] calls = RobotCalls(() => new CControl().StartOrder());
 
             int t = FrmMain.taskId;
             Assert.NotEqual(0, t);
             Assert.Equal(new[] {
-                "robot: create -> task " + t + ", appendflag True, boxes: B931 (FID 931) 01-01-01->12004",
-                "robot: append to task " + t + ", boxes: B932 (FID 932) 01-01-02->12004",
-                "robot: append to task " + t + ", boxes: B933 (FID 933) 01-02-01->12004",
-                "robot: append to task " + t + ", boxes: B934 (FID 934) 01-02-02->12004",
-                "robot: append to task " + t + ", boxes: B935 (FID 935) 01-03-01->12004",
-                "robot: complete task " + t }, calls);
-            Assert.Equal("1 2 2 2 2", Single("select group_concat(FSTATUS order by FID separator ' ') from T_Manage_Task"));
-            Assert.Equal("2 2 2 2 2", Single("select group_concat(F_Status order by F_ManageTaskIndex separator ' ') from T_Monitor_Task where F_DeviceCommandIndex=4"));
+                "robot: create -> task " + (t - 1) + ", appendflag True, boxes: B931 (FID 931) 01-01-01->12004",
+                "robot: append to task " + (t - 1) + ", boxes: B932 (FID 932) 01-01-02->12004",
+                "robot: append to task " + (t - 1) + ", boxes: B933 (FID 933) 01-02-01->12004",
+                "robot: append to task " + (t - 1) + ", boxes: B934 (FID 934) 01-02-02->12004",
+                "robot: append to task " + (t - 1) + ", boxes: B935 (FID 935) 01-03-01->12004",
+                "robot: complete task " + (t - 1),
+                "robot: create -> task " + t + ", appendflag False, boxes: B936 (FID 936) 01-03-02->12004" }, calls);
+            Assert.Equal("1 2 2 2 2 1", Single("select group_concat(FSTATUS order by FID separator ' ') from T_Manage_Task"));
+            Assert.Equal("2 2 2 2 2 2", Single("select group_concat(F_Status order by F_ManageTaskIndex separator ' ') from T_Monitor_Task where F_DeviceCommandIndex=4"));
             Assert.Equal("0", Single("select count(*) from T_Monitor_Task where F_DeviceCommandIndex=5 and F_Status<>0"));
 
             HttpServer.start();
 
             Assert.True(Eventually("select count(*) from T_Monitor_Task"), "the robot's reports did not complete the commands");
             Assert.True(Eventually("select count(*) from T_Manage_Task"));
+        }
+
+        [Fact]
+        public void OrdersTheRobotSystemDidNotTakeAreSentAgain()
+        {
+            DbHelperSQL.ExecuteSql("update T_InTask_QTY set `count`=10");
+            Tasks(2, 2, 18001, 9999, "971:01-01-01", "972:01-01-02");
+            Tasks(1, 1, 9999, 18001, "973:02-01-01");
+            DbHelperSQL.ExecuteSql("delete from T_Monitor_Task where F_DeviceIndex=9999");
+            string robotUp = "select group_concat(concat(FSTATUS,'/',F_Status) order by FID separator ' ') from T_Manage_Task, T_Monitor_Task where FID=F_ManageTaskIndex and F_DeviceCommandIndex=4";
+
+            RobotDown(() => new CControl().StartOrder());
+            Assert.Equal("0/0 0/0 0/0", Single(robotUp));
+            string[] calls = RobotCalls(() => new CControl().StartOrder());
+
+            int t = FrmMain.taskId;
+            Assert.Equal(new[] {
+                "robot: create -> task " + (t - 1) + ", appendflag True, boxes: B971 (FID 971) 01-01-01->12004",
+                "robot: append to task " + (t - 1) + ", boxes: B972 (FID 972) 01-01-02->12004",
+                "robot: complete task " + (t - 1),
+                "robot: create -> task " + t + ", appendflag True, boxes: B973 (FID 973) 12004->02-01-01" }, calls);
+
+            // A count order that was not taken is not remembered as sent
+            Plant.Reset();
+            DbHelperSQL.ExecuteSql("update T_Warehouse set F_TASK_NO='INV1', F_TASK_TYPE='Inventory'");
+            Tasks(1, 2, 18001, 9999, "974:01-01-01");
+            DbHelperSQL.ExecuteSql("update T_Manage_Task set FMANAGEID='INV1'");
+            CControl_Model.lastBatchFids.Clear();
+            RobotDown(() => new CControl().StartOrder());
+            Assert.Single(RobotCalls(() => new CControl().StartOrder()));
+        }
+
+        [Fact]
+        public void AnInboundBoxAfterTheLastOneOpensANewOrder()
+        {
+            DbHelperSQL.ExecuteSql("update T_InTask_QTY set `count`=10");
+            Tasks(1, 1, 9999, 18001, "981:01-01-01", "982:01-01-02");
+            DbHelperSQL.ExecuteSql("delete from T_Monitor_Task where F_DeviceIndex=9999");
+            new CControl().StartOrder();
+            int t = FrmMain.taskId;
+            DbHelperSQL.ExecuteSql("update T_InTask_QTY set `count`=0");   // the WMS announces no more boxes
+            Tasks(1, 1, 9999, 18001, "983:01-02-01", "984:01-02-02");
+            DbHelperSQL.ExecuteSql("delete from T_Monitor_Task where F_DeviceIndex=9999");
+
+            string[] calls = RobotCalls(() => new CControl().StartOrder());
+
+            Assert.Equal(new[] {
+                "robot: append to task " + t + ", boxes: B983 (FID 983) 12004->01-02-01",
+                "robot: complete task " + t,
+                "robot: create -> task " + (t + 1) + ", appendflag False, boxes: B984 (FID 984) 12004->01-02-02" }, calls);
         }
 
         [Fact]
