@@ -426,7 +426,7 @@ namespace GARVOZA.WCS
                             if (new CommonService().GetIfCorrelDoubleFork(Convert.ToInt32(cbDeviceName.SelectedValue)) == "1" && cbDeviceCommand.Text == "送出")
                             {
                                 ParentIndex = GetManageHandIdx();
-                                SubMonitorIndex = ccf.GetMonitorIndex(SubManageTaskIndex, 4);
+                                SubMonitorIndex = ccf.GetMonitorIndex(ParentIndex, 4);
                                 SQL = "insert into T_Monitor_Task(F_RouteID,F_ManageTaskIndex,F_ManageTaskKindIndex,F_MonitorIndex,F_DeviceIndex,F_DeviceCommandIndex,F_NumParam1,F_NumParam2,F_NumParam3,F_NumParam4,F_NumParam5,F_NumParam6,F_UseAwayFork,f_createtime) values(" + FRouteID.ToString() + "," + ParentIndex.ToString() + ",4," + SubMonitorIndex.ToString() + "," + Convert.ToInt32(cbDeviceName.SelectedValue).ToString() + "," + Convert.ToInt32(cbDeviceCommand.SelectedValue).ToString() + "," + p1.ToString() + "," + p2.ToString() + "," + p3.ToString() + "," + p4.ToString() + "," + p5.ToString() + "," + p6.ToString() + ",'" + ifGood + "','" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "')";
                                 DbHelperSQL.ExecuteSql(SQL);
 
@@ -440,7 +440,7 @@ namespace GARVOZA.WCS
                             if ((cbDeviceCommand.Text == "取货" || cbDeviceCommand.Text == "送货"))
                             {
                                 ParentIndex = GetManageHandIdx();
-                                SubMonitorIndex = ccf.GetMonitorIndex(SubManageTaskIndex, 4);
+                                SubMonitorIndex = ccf.GetMonitorIndex(ParentIndex, 4);
                                 if (cbDeviceCommand.Text == "取货")
                                 {
                                     if (p2 == 1)

@@ -401,7 +401,6 @@ namespace GARVOZA.WCS
         #region  服务器
         static Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
-        static byte[] result = new byte[1024];
         public static int taskId = 0;
         public static int taskCount = 0;
         private void SocketService()
@@ -433,6 +432,8 @@ namespace GARVOZA.WCS
         static void ReceiveMessage(object clientSocket)
         {
             Socket myClientSocket = (Socket)clientSocket;
+            // Each connection's thread reads into its own buffer.
+            byte[] result = new byte[1024];
             while (true)
             {
                 try
@@ -443,9 +444,10 @@ namespace GARVOZA.WCS
                         int receiveNumber = myClientSocket.Receive(result);
                         if (receiveNumber == 0)
                         {
+                            myClientSocket.Close();
                             return;
                         }
-                        Console.WriteLine(myClientSocket.RemoteEndPoint.ToString(), Encoding.UTF8.GetString(result, 0, receiveNumber));
+                        Console.WriteLine("{0} {1}", myClientSocket.RemoteEndPoint, Encoding.UTF8.GetString(result, 0, receiveNumber));
                         //客户端发过来的数据
                         string request = Encoding.UTF8.GetString(result, 0, receiveNumber);
                         XmlDocument xmlroot = new XmlDocument();

@@ -192,6 +192,7 @@ namespace GARVOZA.WCS
                         bool tbflag = new MdsAPI.WMS.uploadStackIODet().Notify(mtask[0]["fmanageid"].ToString(), mtask[0]["FSTARTCELL"].ToString() == "-" ? "02" : "01", mtask[0]["FSTARTCELL"].ToString() == "-" ? mtask[0]["FENDCELL"].ToString() : mtask[0]["FSTARTCELL"].ToString(), out ecod);
                         MessageBox.Show("调用接口" + (tbflag ? "成功" : "失败"));
                     }
+                    return;
                 }
                 string LogMemo2 = "设备索引:" + dvm[0]["F_DeviceIndex"].ToString() + ";设备指令索引:" + dvm[0]["F_MonitorIndex"].ToString();
 
@@ -499,7 +500,7 @@ namespace GARVOZA.WCS
 
         private void cmMonitor_Opening(object sender, CancelEventArgs e)
         {
-            if (dgvMonitor.CurrentRow == null)
+            if (dgvMonitor.CurrentRow == null || Convert.ToInt32(dgvMonitor.CurrentRow.Cells[0].Value) <= 0)
             {
                 TSMonitor.Visible = false;
                 TSMManager.Visible = false;

@@ -68,7 +68,7 @@ namespace GARVOZA.WCS
             this.cmbLine.DisplayMember = "F_Z";
             this.cmbLine.DataSource = this.tableLines;
 
-            sqlString = "SELECT * FROM ST_CELL WHERE F_Z = '" + selectedZ.ToString() + "' ORDER BY F_X,F_Y DESC";
+            sqlString = "SELECT * FROM ST_CELL WHERE F_Z = '" + selectedZ.ToString() + "'" + strStackCon + strLanewayCon + " ORDER BY F_X,F_Y DESC";
             this.tableCellInfoList = DbHelperSQL.Query(sqlString).Tables[0];
 
             int intCellCount = this.tableCellInfoList.Rows.Count;
@@ -92,25 +92,25 @@ namespace GARVOZA.WCS
         private void InitMaxSet()
         {
             DataView dataView = DbHelperSQL.Query("SELECT MAX(F_X) FROM ST_CELL").Tables[0].DefaultView;
-            if (dataView.Count > 0)
+            if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
             {
                 this.intXMax = Convert.ToInt32(dataView[0][0]);
             }
 
             dataView = DbHelperSQL.Query("SELECT MAX(F_Y) FROM ST_CELL").Tables[0].DefaultView;
-            if (dataView.Count > 0)
+            if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
             {
                 this.intYMax = Convert.ToInt32(dataView[0][0]);
             }
 
             dataView = DbHelperSQL.Query("SELECT MIN(F_X) FROM ST_CELL").Tables[0].DefaultView;
-            if (dataView.Count > 0)
+            if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
             {
                 this.intXMin = Convert.ToInt32(dataView[0][0]);
             }
 
             dataView = DbHelperSQL.Query("SELECT MIN(F_Y) FROM ST_CELL ").Tables[0].DefaultView;
-            if (dataView.Count > 0)
+            if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
             {
                 this.intYMin = Convert.ToInt32(dataView[0][0]);
             }
@@ -124,8 +124,8 @@ namespace GARVOZA.WCS
             if (this.cmbWareHouse.SelectedValue != null)
             {
                 this.wareHouse = this.cmbWareHouse.SelectedValue.ToString();
-                string sqlString = "SELECT F_Description FROM T_WAREHOUSE";
-                DataView dataView = DbHelperSQL.Query(sqlString).Tables[0].DefaultView;
+                string sqlString = "SELECT F_Description FROM T_WAREHOUSE WHERE F_WarehouseIndex=@F_WarehouseIndex";
+                DataView dataView = DbHelperSQL.Query(sqlString, new System.Data.SqlClient.SqlParameter("@F_WarehouseIndex", this.wareHouse)).Tables[0].DefaultView;
                 if (dataView.Count > 0)
                 {
                     this.wareHouseDescription = dataView[0]["F_Description"].ToString();
@@ -314,7 +314,6 @@ namespace GARVOZA.WCS
             }
             this.DrawSelectedRectangel();
 
-            graph.Dispose();
             dicRow.Clear();
         }
 
@@ -816,7 +815,7 @@ namespace GARVOZA.WCS
             set { this.stackDevice = value;
                 string sqlString = "SELECT min(F_Z) FROM ST_CELL WHERE (FStack = " + SqlNumber(stackDevice) + ")";
                 DataView dataView = DbHelperSQL.Query(sqlString).Tables[0].DefaultView;
-                if (dataView.Count > 0)
+                if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
                 {
                     SelectedZ = Convert.ToInt32(dataView[0][0]);
                 }
@@ -829,7 +828,7 @@ namespace GARVOZA.WCS
             set { laneway = value;
                 string sqlString = "SELECT min(F_Z) FROM ST_CELL WHERE (Flaneway = " + SqlNumber(laneway) + ")";
                 DataView dataView = DbHelperSQL.Query(sqlString).Tables[0].DefaultView;
-                if (dataView.Count > 0)
+                if (dataView.Count > 0 && dataView[0][0] != DBNull.Value)
                 {
                     SelectedZ = Convert.ToInt32(dataView[0][0]);
                 }

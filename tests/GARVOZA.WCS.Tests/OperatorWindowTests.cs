@@ -94,6 +94,23 @@ namespace GARVOZA.WCS.Tests
             Assert.Equal(new[] { 2, 0, 0, 0, 12002 >> 8, 12002 & 0xFF }, Plant.ReadBytes("DB1", 36, 6));
             Assert.Equal(0, Plant.ReadBytes("DB1", 18, 1)[0]);
             Assert.Contains("手工报告完成\t表箱条码：B711", DarkCasketToday());
+
+            // The robot (AGV 11001) is not finished by hand: its prompt offers the WMS call only. A row without a
+            // manage task offers no action.
+            Task(712, 1, "B712", "01-02-02");
+            Step(7121, 712, 11001, 1, "B712");
+            Step(7131, 0, 12001, 1, "B0");
+            using (FrmModifyMonitor form = new FrmModifyMonitor())
+            {
+                form.Show();
+                Assert.Equal(2, MenuAction(form, 7121, "TSMmonitorOK_Click", DialogResult.OK, DialogResult.Cancel).Texts.Length);
+                Assert.True(Field<ToolStripMenuItem>(form, "TSMmonitorOK").Available);
+                DataGridView grid = Field<DataGridView>(form, "dgvMonitor");
+                grid.CurrentCell = Row(grid, "设备指令索引", 7131).Cells["设备指令索引"];
+                Open(Field<ContextMenuStrip>(form, "cmMonitor"));
+                Assert.False(Field<ToolStripMenuItem>(form, "TSMmonitorOK").Available);
+            }
+            Assert.Equal("1", Single("select count(*) from T_Monitor_Task where F_MonitorIndex=7121"));
         }
 
         [Fact]
@@ -319,6 +336,7 @@ namespace GARVOZA.WCS.Tests
         public void CellMapDoubleClickWritesTheCellAndItsBoxIntoTheHostsBoxes()
         {
             Sql("update ST_CELL set FCELLSTATUS=1, FPALLETBARCODE='P0102' where FCELLCODE='01-02-02'");
+            Sql("insert into ST_CELL (FID, FCELLCODE, FLaneWay, FStack, F_Z, F_X, F_Y) values (99, 'L2-01-01', 18002, 11002, 1, 1, 1)");   // another lane's cell
             using (FrmAutoCommand form = InboundToLane())
             {
                 // Load built the panel with the 4-argument constructor; the lane end aimed it at the end site box
@@ -328,6 +346,7 @@ namespace GARVOZA.WCS.Tests
                 {
                     Call(cellPanel, "panelCell_Paint", panel, new PaintEventArgs(Graphics.FromImage(bitmap), new Rectangle(0, 0, 800, 400)));
                 }
+                Assert.DoesNotContain("L2-01-01", Field<List<string>>(cellPanel, "listCellCode"));
                 Rectangle cell = Field<List<Rectangle>>(cellPanel, "listRecCell")[Field<List<string>>(cellPanel, "listCellCode").IndexOf("01-02-02")];
 
                 Call(cellPanel, "panelCell_MouseDoubleClick", panel, new MouseEventArgs(MouseButtons.Left, 2, cell.X + 2, cell.Y + 2, 0));
