@@ -392,7 +392,6 @@ namespace GARVOZA.WCS
                     // UseAwayFork goes into the main record ("0" near, "1" far). ifGood holds the
                     // opposite value and goes into the paired double-fork record.
                     string UseAwayFork = "-";//近货叉；远货叉
-                    int SubManageTaskIndex = 0;
                     int SubMonitorIndex = 0;
                     int StartColumn = 0;
                     int EndColumn = 0;
