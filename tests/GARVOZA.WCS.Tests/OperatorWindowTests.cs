@@ -15,7 +15,7 @@ using static GARVOZA.WCS.Tests.Plant;
 namespace GARVOZA.WCS.Tests
 {
     /// <summary>
-    /// The operator windows (J11-J29) through their own handlers, called the way a click calls them: the command queue,
+    /// The operator windows through their own handlers, called the way a click calls them: the command queue,
     /// the manage tasks, manual and automatic tasks, the cell map and the dialogs of the menus.
     /// </summary>
     [Collection("db")]

@@ -13,8 +13,8 @@ using Xunit;
 namespace GARVOZA.WCS.Tests
 {
     /// <summary>
-    /// Sending (J6: CControl.StartOrder, as timer 3 calls it, to the PLC and to the robot system) and the robot's reports
-    /// (J10: HttpServer). StartAll/StopAll (J2/J3) are in StartupTests.CommandSwitchStartsAndStopsTheEngine.
+    /// Sending (CControl.StartOrder, as the control timer calls it, to the PLC and to the robot system) and the robot's reports
+    /// (HttpServer). StartAll/StopAll are in StartupTests.CommandSwitchStartsAndStopsTheEngine.
     /// </summary>
     [Collection("db")]
     public class RobotInterfaceTests : IDisposable
@@ -37,7 +37,7 @@ namespace GARVOZA.WCS.Tests
             return Convert.ToString(DbHelperSQL.GetSingle(sql));
         }
 
-        // Manage tasks "FID:cell" (inbound: the end cell, else the start cell), box B<FID>, split as timer 4 does
+        // Manage tasks "FID:cell" (inbound: the end cell, else the start cell), box B<FID>, split as the disassembly timer does
         private static void Tasks(int kind, int type, int startDevice, int endDevice, params string[] fidAndCell)
         {
             foreach (string t in fidAndCell)
@@ -254,7 +254,7 @@ namespace GARVOZA.WCS.Tests
         {
             DbHelperSQL.ExecuteSql("update T_InTask_QTY set `count`=10");   // more boxes announced
             Tasks(1, 1, 9999, 18001, "941:01-01-01", "942:01-01-02", "943:01-02-01", "944:01-02-02", "945:01-03-01", "946:01-03-02");
-            // The stacking machine has passed each box to 12004: its finished step is gone (J5)
+            // The stacking machine has passed each box to 12004: its finished step is gone
             DbHelperSQL.ExecuteSql("delete from T_Monitor_Task where F_DeviceIndex=9999");
 
             string[] calls = RobotCalls(() => new CControl().StartOrder());

@@ -12,7 +12,7 @@ using static GARVOZA.WCS.Tests.Plant;
 
 namespace GARVOZA.WCS.Tests
 {
-    /// <summary>Start-up and login (J1), the command switch (J2, J3), 清除任务 (J23) and the handheld service (J33) on FrmMain.</summary>
+    /// <summary>Start-up and login, the command switch, 清除任务 and the handheld service on FrmMain.</summary>
     [Collection("db")]
     public class StartupTests : IDisposable
     {

@@ -14,8 +14,8 @@ using Xunit;
 namespace GARVOZA.WCS.Tests
 {
     /// <summary>
-    /// Device states into task progress and the reports to the WMS (J5, CGetState.GetDeviceState), and the PLC asks
-    /// answered with the WMS (J7, CListenPLCAsk.DealwithPLCAsk), as the timers call them, on the test plant.
+    /// Device states into task progress and the reports to the WMS (CGetState.GetDeviceState), and the PLC asks
+    /// answered with the WMS (CListenPLCAsk.DealwithPLCAsk), as the timers call them, on the test plant.
     /// </summary>
     [Collection("db")]
     public class WmsInterfaceTests : IDisposable
