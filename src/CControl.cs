@@ -836,7 +836,7 @@ namespace GARVOZA.WCS
                 }
 
                 //提前检测
-                if (_AheadDetect != "" && (object)_AheadDetect != null)
+                if (_AheadDetect != "" && _AheadDetect != null)
                 {
                     string[] aheadDetects = _AheadDetect.Split(';');
                     char[] div0 = { '.' };

@@ -1026,8 +1026,8 @@ namespace GARVOZA.WCS
                 {
                     // These fields are shared state read by ActionComplete and ActionError right
                     // after this call. A false return leaves the previous values in place.
-                    _fid = Convert.ToInt32(((DataView)ds.Tables[0].DefaultView)[0]["F_ManageTaskIndex"]);
-                    _mti = Convert.ToInt32(((DataView)ds.Tables[0].DefaultView)[0]["F_ManageTaskKindIndex"]);
+                    _fid = Convert.ToInt32(ds.Tables[0].DefaultView[0]["F_ManageTaskIndex"]);
+                    _mti = Convert.ToInt32(ds.Tables[0].DefaultView[0]["F_ManageTaskKindIndex"]);
                     _start_cell = ds.Tables[0].DefaultView[0]["FSTARTCELL"].ToString();
                     _fmanageid = ds.Tables[0].DefaultView[0]["FMANAGEID"].ToString();
                     return true;

@@ -239,11 +239,11 @@ namespace GARVOZA.WCS.Tests
         // Types the password into the login and clicks 登录, on the login's thread
         private static void Enter(FrmLogin login, string password)
         {
-            login.BeginInvoke((Action)(() =>
+            login.BeginInvoke(() =>
             {
                 login.Controls["tbPassword"].Text = password;
                 ((Button)login.Controls["btnOK"]).PerformClick();
-            }));
+            });
         }
 
         // Runs action on this thread, answering its boxes with result, then OK; the boxes' texts
