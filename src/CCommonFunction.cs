@@ -255,10 +255,10 @@ namespace GARVOZA.WCS
        /// </summary>
        /// <param name="taskKindIndex"></param>
        /// <param name="Managefid"></param>
-       /// <param name="MonirotIdx"></param>
+       /// <param name="MonitorIdx"></param>
        /// <param name="deviceidx"></param>
        /// <param name="detailidx"></param>
-       public void SendOrderSuccess(int taskKindIndex, int Managefid, int MonirotIdx, int deviceidx, int detailidx)
+       public void SendOrderSuccess(int taskKindIndex, int Managefid, int MonitorIdx, int deviceidx, int detailidx)
        {
            string Sensor = "";
            string lock_dev = "";
@@ -268,21 +268,21 @@ namespace GARVOZA.WCS
            try
            {
                int devkindidx = BaseDeviceService.GetDeviceKindIdx(deviceidx);
-               int OrderIdx = GetDeviceOrderFromMonitor(MonirotIdx);
+               int OrderIdx = GetDeviceOrderFromMonitor(MonitorIdx);
                string time = DateTime.Now.ToString("u");
                // The "u" format applied to local time still ends with 'Z'. Dropping it leaves a
                // plain "yyyy-MM-dd HH:mm:ss" value for the database.
                time = time.Substring(0, time.Length - 1);//去掉Z
                // Only a task still at status 0 is changed, so a second call for the same command
                // moves neither the start time nor F_SendCount.
-               DbHelperSQL.ExecuteSql("update T_Monitor_Task set F_StartTime='" + time + "',F_Status=1,F_SendCount=F_SendCount+1 where F_Status=0 and F_MonitorIndex=" + MonirotIdx);
+               DbHelperSQL.ExecuteSql("update T_Monitor_Task set F_StartTime='" + time + "',F_Status=1,F_SendCount=F_SendCount+1 where F_Status=0 and F_MonitorIndex=" + MonitorIdx);
                if (taskKindIndex != 4)
                {
                    // Task kind 4 never locks the device here, and neither do device kinds 2, 5 and
                    // 6 or command 6. A command index of -1 (none found) still locks.
                    if (devkindidx != 5 && devkindidx != 6 && devkindidx != 2 && OrderIdx != 6)
                    {
-                       DbHelperSQL.ExecuteSql("update T_Base_device set F_LockedState=" + MonirotIdx + " where   F_DeviceIndex=" + deviceidx);
+                       DbHelperSQL.ExecuteSql("update T_Base_device set F_LockedState=" + MonitorIdx + " where   F_DeviceIndex=" + deviceidx);
                    }
                }   
                // For device kind 1 the lane and stacker are written onto the managing task. With
@@ -312,7 +312,7 @@ namespace GARVOZA.WCS
                // Runs for every task kind, including 4.
                DbHelperSQL.ExecuteSql("update T_Manage_Task set FSTATUS='1' where F_ManageTaskKindIndex=" + taskKindIndex + " and FID=" + Managefid);
 
-               Sensor = GetAssociateDevice(MonirotIdx);
+               Sensor = GetAssociateDevice(MonitorIdx);
                // Empty and null both mean no associated device. Otherwise only the device part of
                // "device-command" is kept.
                if (Sensor == "")
@@ -324,7 +324,7 @@ namespace GARVOZA.WCS
                    Sensor = arry[0];
                }
                pp[0] = ';';
-               lock_dev = GetLockedDeviceIndex(MonirotIdx);
+               lock_dev = GetLockedDeviceIndex(MonitorIdx);
                if (lock_dev != "")
                {                   
                    arry = lock_dev.Split(pp);
@@ -335,7 +335,7 @@ namespace GARVOZA.WCS
                        // this monitor index except the associated device. With no associated
                        // device, Convert.ToInt32(null) gives 0, so only device 0 is excluded. An
                        // entry that is not an integer throws FormatException.
-                       DbHelperSQL.ExecuteSql("update T_Base_device set F_LockedState=" + MonirotIdx + " where F_DeviceIndex=" + Convert.ToInt32(arry[i]) + "and F_DeviceIndex<>" + Convert.ToInt32(Sensor));
+                       DbHelperSQL.ExecuteSql("update T_Base_device set F_LockedState=" + MonitorIdx + " where F_DeviceIndex=" + Convert.ToInt32(arry[i]) + "and F_DeviceIndex<>" + Convert.ToInt32(Sensor));
                     }
                }
            }
@@ -436,22 +436,22 @@ namespace GARVOZA.WCS
        public int[] GetCoordinatesFromMonitorTask(int TaskIdx) // 从监测任务里获取相应的货位坐标
        {
            DataView MyDateView;
-           int[] codinates;
+           int[] coordinates;
            try
            {
                // Returns F_NumParam1..6 in that order, or null when the monitor task does not
                // exist.
                MyDateView = DbHelperSQL.Query("select * from T_Monitor_Task where F_MonitorIndex=" + TaskIdx).Tables[0].DefaultView;
-               codinates = new int[6];
+               coordinates = new int[6];
                if (MyDateView.Count > 0)
                {
-                   codinates[0] = Convert.ToInt32(MyDateView[0]["F_NumParam1"]);
-                   codinates[1] = Convert.ToInt32(MyDateView[0]["F_NumParam2"]);
-                   codinates[2] = Convert.ToInt32(MyDateView[0]["F_NumParam3"]);
-                   codinates[3] = Convert.ToInt32(MyDateView[0]["F_NumParam4"]);
-                   codinates[4] = Convert.ToInt32(MyDateView[0]["F_NumParam5"]);
-                   codinates[5] = Convert.ToInt32(MyDateView[0]["F_NumParam6"]);
-                   return codinates;
+                   coordinates[0] = Convert.ToInt32(MyDateView[0]["F_NumParam1"]);
+                   coordinates[1] = Convert.ToInt32(MyDateView[0]["F_NumParam2"]);
+                   coordinates[2] = Convert.ToInt32(MyDateView[0]["F_NumParam3"]);
+                   coordinates[3] = Convert.ToInt32(MyDateView[0]["F_NumParam4"]);
+                   coordinates[4] = Convert.ToInt32(MyDateView[0]["F_NumParam5"]);
+                   coordinates[5] = Convert.ToInt32(MyDateView[0]["F_NumParam6"]);
+                   return coordinates;
                }
                else
                {
@@ -467,7 +467,7 @@ namespace GARVOZA.WCS
                MyDateView = null;
                // Clearing the local does not affect the caller, because the array reference was
                // already taken as the return value.
-               codinates = null;
+               coordinates = null;
            }
        }
 
@@ -675,12 +675,12 @@ namespace GARVOZA.WCS
                // yields null.
                MyDateView = DbHelperSQL.Query("SELECT T_Base_Device.F_DeviceIndex,T_Base_Device.F_DeviceKindIndex,T_Monitor_Task.F_DeviceCommandIndex,F_NumParam1,F_NumParam2,F_NumParam3,F_NumParam4,F_NumParam5,F_NumParam6 FROM T_Monitor_Task,T_Base_Device " +
                    "WHERE (T_Monitor_Task.F_MonitorIndex = " + monitorTaskIndex + ") and  (T_Monitor_Task.F_DeviceIndex = T_Base_Device.F_DeviceIndex)").Tables[0].DefaultView;
-               int deviveKindIndex;
+               int deviceKindIndex;
                if (MyDateView.Count > 0)
                {
-                   deviveKindIndex = Convert.ToInt32(MyDateView[0]["F_DeviceKindIndex"]);
+                   deviceKindIndex = Convert.ToInt32(MyDateView[0]["F_DeviceKindIndex"]);
                    myMonitorChildIndex[9] = Convert.ToInt32(MyDateView[0]["F_DeviceIndex"]);
-                   myMonitorChildIndex[8] = deviveKindIndex;
+                   myMonitorChildIndex[8] = deviceKindIndex;
                    myMonitorChildIndex[7] = Convert.ToInt32(MyDateView[0]["F_DeviceCommandIndex"]);
                    myMonitorChildIndex[1] = Convert.ToInt32(MyDateView[0]["F_NumParam1"]);
                    myMonitorChildIndex[2] = Convert.ToInt32(MyDateView[0]["F_NumParam2"]);
@@ -703,8 +703,8 @@ namespace GARVOZA.WCS
                    int myTaskIndex = Convert.ToInt32(MyDateSet[0]["F_Child_Index"]) + 1;
                    if (myTaskIndex >= 64000)
                    {
-                       UpdateMonitorChildIndex(Convert.ToInt32(deviveKindIndex.ToString() + "01"));
-                       myMonitorChildIndex[0] = Convert.ToInt32(deviveKindIndex.ToString() + "01");
+                       UpdateMonitorChildIndex(Convert.ToInt32(deviceKindIndex.ToString() + "01"));
+                       myMonitorChildIndex[0] = Convert.ToInt32(deviceKindIndex.ToString() + "01");
                        return myMonitorChildIndex;
                    }
                    else
@@ -716,8 +716,8 @@ namespace GARVOZA.WCS
                }
                else
                {
-                   UpdateMonitorChildIndex(Convert.ToInt32(deviveKindIndex.ToString() + "01"));
-                   myMonitorChildIndex[0] = Convert.ToInt32(deviveKindIndex.ToString() + "01");
+                   UpdateMonitorChildIndex(Convert.ToInt32(deviceKindIndex.ToString() + "01"));
+                   myMonitorChildIndex[0] = Convert.ToInt32(deviceKindIndex.ToString() + "01");
                    return myMonitorChildIndex;
                }
            }

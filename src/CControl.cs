@@ -197,7 +197,7 @@ namespace GARVOZA.WCS
                                 {
                                     CompleteOrder completeOrder = new CompleteOrder();
                                     completeOrder.taskid = FrmMain.taskId;
-                                    AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                    AppendCompleteCancelResponse appendCompleteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
                                 }
                             }
                         }
@@ -317,7 +317,7 @@ namespace GARVOZA.WCS
                                                         {
                                                             CompleteOrder completeOrder = new CompleteOrder();
                                                             completeOrder.taskid = FrmMain.taskId;
-                                                            AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                                            AppendCompleteCancelResponse appendCompleteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
                                                             FrmMain.taskCount = -1;
                                                         }
                                                     }
@@ -327,7 +327,7 @@ namespace GARVOZA.WCS
                                                         {
                                                             CompleteOrder completeOrder = new CompleteOrder();
                                                             completeOrder.taskid = FrmMain.taskId;
-                                                            AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                                            AppendCompleteCancelResponse appendCompleteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
                                                             FrmMain.taskCount = -1;
                                                         }
                                                     }
@@ -342,7 +342,7 @@ namespace GARVOZA.WCS
                                                 {
                                                     CompleteOrder completeOrder = new CompleteOrder();
                                                     completeOrder.taskid = FrmMain.taskId;
-                                                    AppendCompleteCancelResponse appendComplteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
+                                                    AppendCompleteCancelResponse appendCompleteOrderResponse = SendDataToAgv.SendStopAppendTaskToAgv(completeOrder);
                                                 }
 
                                             }
@@ -915,13 +915,13 @@ namespace GARVOZA.WCS
                                     int _phstate = CStaticClass.GetDevicePhotoelectric(-_tdeviceIndex, _truntype);
                                     if (_phstate != 1)
                                     {
-                                        System.Text.StringBuilder aheadDetectSatat = new System.Text.StringBuilder();
+                                        System.Text.StringBuilder aheadDetectState = new System.Text.StringBuilder();
                                         switch (_truntype)
                                         {
-                                            case 0: aheadDetectSatat.Append("有物"); break;
-                                            case 1: aheadDetectSatat.Append("高位"); break;
+                                            case 0: aheadDetectState.Append("有物"); break;
+                                            case 1: aheadDetectState.Append("高位"); break;
                                         }
-                                        AheadDetectUnallow.Append(Convert.ToInt32(-_tdeviceIndex).ToString() + aheadDetectSatat.ToString() + "光电开关不遮挡！");
+                                        AheadDetectUnallow.Append(Convert.ToInt32(-_tdeviceIndex).ToString() + aheadDetectState.ToString() + "光电开关不遮挡！");
                                     }
                                     // -1 means the sensor could not be read, and sending is
                                     // blocked without writing a reason.
@@ -937,14 +937,14 @@ namespace GARVOZA.WCS
                                     int _phstate = CStaticClass.GetDevicePhotoelectric(_tdeviceIndex, _truntype);
                                     if (_phstate != 0)
                                     {
-                                        System.Text.StringBuilder aheadDetectSatat = new System.Text.StringBuilder();
+                                        System.Text.StringBuilder aheadDetectState = new System.Text.StringBuilder();
                                         switch (_truntype)
                                         {
-                                            case 0: aheadDetectSatat.Append("有物"); break;
-                                            case 1: aheadDetectSatat.Append("高位"); break;
-                                            case 2: aheadDetectSatat.Append("低位"); break;
+                                            case 0: aheadDetectState.Append("有物"); break;
+                                            case 1: aheadDetectState.Append("高位"); break;
+                                            case 2: aheadDetectState.Append("低位"); break;
                                         }
-                                        AheadDetectUnallow.Append(_tdeviceIndex.ToString() + aheadDetectSatat.ToString() + "光电开关遮挡！");
+                                        AheadDetectUnallow.Append(_tdeviceIndex.ToString() + aheadDetectState.ToString() + "光电开关遮挡！");
                                     }
                                     if (_phstate == -1)
                                     {

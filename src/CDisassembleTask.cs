@@ -547,8 +547,8 @@ namespace GARVOZA.WCS
                 // including it are skipped, so each key device is processed once even though the
                 // loop visits every route device.
                 int curserial = 0;
-                List<int> pridor = new List<int>();
-                List<int> pridor_key = new List<int>();
+                List<int> prior = new List<int>();
+                List<int> prior_key = new List<int>();
                 string dev_li = string.Empty;
                 string dev_lo = string.Empty;
                 string owner_device = string.Empty;
@@ -611,10 +611,10 @@ namespace GARVOZA.WCS
                                             // when the previous key device moves goods inward
                                             // (move kind 2). Otherwise curDev stays as the current
                                             // row.
-                                            List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                            if (NewDay != null)
+                                            List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                            if (newCurDevice != null)
                                             {
-                                                curDev = NewDay;
+                                                curDev = newCurDevice;
                                             }
                                             // When curDev is the predecessor itself, this is the
                                             // inbound case and step stays 0. Otherwise the
@@ -694,14 +694,14 @@ namespace GARVOZA.WCS
                                         }
                                     }
                                     // Kinds 7 and 12 before a stacker reuse the saved predecessor
-                                    // (pridor) as prevDev for the coordinate lookup below.
+                                    // (prior) as prevDev for the coordinate lookup below.
                                     if (prevDev[1] == 7 || prevDev[1] == 12) //前设备为拆垛机或堆垛机支线点
                                     {
-                                        List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                        if (NewDay != null)
+                                        List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                        if (newCurDevice != null)
                                         {
-                                            curDev = NewDay;
-                                            prevDev = pridor;
+                                            curDev = newCurDevice;
+                                            prevDev = prior;
                                             step = 0;
                                             ret = GetBindingDeviceIndex(curDev[0]);
                                             if (ret != "")
@@ -943,10 +943,10 @@ namespace GARVOZA.WCS
                                     if (uncontrol != "1")
                                     {
                                         //入库取对象
-                                        List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                        if (NewDay != null)
+                                        List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                        if (newCurDevice != null)
                                         {
-                                            curDev = NewDay;
+                                            curDev = newCurDevice;
                                         }
                                         if (curDev[0] == NewCurDev[0])
                                         {
@@ -1029,10 +1029,10 @@ namespace GARVOZA.WCS
                                         if (uncontrol != "1")
                                         {
                                             //入库取对象
-                                            List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                            if (NewDay != null)
+                                            List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                            if (newCurDevice != null)
                                             {
-                                                curDev = NewDay;
+                                                curDev = newCurDevice;
                                             }
                                             if (curDev[0] == prevDev[0])
                                             {
@@ -1339,10 +1339,10 @@ namespace GARVOZA.WCS
                                         if (uncontrol != "1")
                                         {
                                             //入库取对象
-                                            List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                            if (NewDay != null)
+                                            List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                            if (newCurDevice != null)
                                             {
-                                                curDev = NewDay;
+                                                curDev = newCurDevice;
                                             }
                                             if (curDev[0] == prevDev[0])
                                             {
@@ -1472,10 +1472,10 @@ namespace GARVOZA.WCS
                                         if (uncontrol != "1")
                                         {
                                             //入库取对象
-                                            List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                            if (NewDay != null)
+                                            List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                            if (newCurDevice != null)
                                             {
-                                                curDev = NewDay;
+                                                curDev = newCurDevice;
                                             }
                                             if (curDev[0] == prevDev[0])
                                             {
@@ -1568,10 +1568,10 @@ namespace GARVOZA.WCS
                                         if (uncontrol != "1")
                                         {
                                             //入库取对象
-                                            List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                            if (NewDay != null)
+                                            List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                            if (newCurDevice != null)
                                             {
-                                                curDev = NewDay;
+                                                curDev = newCurDevice;
                                             }
                                             if (curDev[0] == prevDev[0])
                                             {
@@ -1665,10 +1665,10 @@ namespace GARVOZA.WCS
                                     if (uncontrol != "1")
                                     {
                                         //入库取对象
-                                        List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                        if (NewDay != null)
+                                        List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                        if (newCurDevice != null)
                                         {
-                                            curDev = NewDay;
+                                            curDev = newCurDevice;
                                         }
                                         if (curDev[0] == prevDev[0])
                                         {
@@ -1746,10 +1746,10 @@ namespace GARVOZA.WCS
                                     if (uncontrol != "1")
                                     {
                                         //入库取对象
-                                        List<int> NewDay = NewCurDevice(pridor, pridor_key);
-                                        if (NewDay != null)
+                                        List<int> newCurDevice = NewCurDevice(prior, prior_key);
+                                        if (newCurDevice != null)
                                         {
-                                            curDev = NewDay;
+                                            curDev = newCurDevice;
                                         }
                                         if (curDev[0] == prevDev[0])
                                         {
@@ -1819,10 +1819,10 @@ namespace GARVOZA.WCS
                                 break;
                             case 34://器件类型:34:上料位
                                     //入库取对象
-                                List<int> NewDayFeed = NewCurDevice(pridor, pridor_key);
-                                if (NewDayFeed != null)
+                                List<int> newCurDeviceFeed = NewCurDevice(prior, prior_key);
+                                if (newCurDeviceFeed != null)
                                 {
-                                    curDev = NewDayFeed;
+                                    curDev = newCurDeviceFeed;
                                 }
                                 if (curDev[0] == NewCurDev[0])
                                 {
@@ -1901,14 +1901,14 @@ namespace GARVOZA.WCS
                         // The current predecessor and key device are carried into the next
                         // iteration, where NewCurDevice decides whether the conveyor before an
                         // inbound key device supplies the task.
-                        pridor = prevDev;
-                        pridor_key = NewCurDev;
+                        prior = prevDev;
+                        prior_key = NewCurDev;
                         prevDev = null;
                         NewCurDev = null;
                         curDev = null;
                     }
-                pridor = null;
-                pridor_key = null;
+                prior = null;
+                prior_key = null;
                 return 1;
             }
             catch (Exception ex) { DisassembleTaskError = "ControlSystem.CDisassembleTask.CreateMonitor" + "时发生错误:" + ex.Message; return 0; }
@@ -1955,10 +1955,10 @@ namespace GARVOZA.WCS
             {
                 int RouteIDsub = GetRouteIDsub(System.Convert.ToInt32(drv["fstack"].ToString()));
                 char[] delimiterChars = { '-' };
-                string[] Sttacrood = (drv["FSTARTCELL"].ToString()).Split(delimiterChars);
-                int NumParam1 = System.Convert.ToInt32(Sttacrood[0].ToString());
-                int NumParam2 = System.Convert.ToInt32(Sttacrood[1].ToString());
-                int NumParam3 = System.Convert.ToInt32(Sttacrood[2].ToString());
+                string[] stackCrood = (drv["FSTARTCELL"].ToString()).Split(delimiterChars);
+                int NumParam1 = System.Convert.ToInt32(stackCrood[0].ToString());
+                int NumParam2 = System.Convert.ToInt32(stackCrood[1].ToString());
+                int NumParam3 = System.Convert.ToInt32(stackCrood[2].ToString());
                 // The first assignment is overwritten at once, so F_UseAwayFork is always written
                 // as "0".
                 string owner_device = "-";
@@ -2158,7 +2158,7 @@ namespace GARVOZA.WCS
             int[] ret = new int[6];
             string sql = string.Empty;
             char[] delimiterChars = { '-' };
-            string[] Sttacrood = new string[3];
+            string[] stackCrood = new string[3];
             DataView dv;
             try
             {
@@ -2173,10 +2173,10 @@ namespace GARVOZA.WCS
                         {
                             // A cell with fewer than three parts, or with non-numeric parts,
                             // throws, and null is returned.
-                            Sttacrood = dv[0]["FENDCELL"].ToString().Split(delimiterChars);
-                            ret[3] = System.Convert.ToInt32(Sttacrood[0]);
-                            ret[4] = System.Convert.ToInt32(Sttacrood[1]);
-                            ret[5] = System.Convert.ToInt32(Sttacrood[2]); ;
+                            stackCrood = dv[0]["FENDCELL"].ToString().Split(delimiterChars);
+                            ret[3] = System.Convert.ToInt32(stackCrood[0]);
+                            ret[4] = System.Convert.ToInt32(stackCrood[1]);
+                            ret[5] = System.Convert.ToInt32(stackCrood[2]); ;
                         }
                         else
                         {
@@ -2191,10 +2191,10 @@ namespace GARVOZA.WCS
                         dv = GARVOZA.DBUtility.DbHelperSQL.Query(sql).Tables[0].DefaultView;
                         if (dv.Count > 0)
                         {
-                            Sttacrood = dv[0]["FSTARTCELL"].ToString().Split(delimiterChars);
-                            ret[0] = System.Convert.ToInt32(Sttacrood[0]);
-                            ret[1] = System.Convert.ToInt32(Sttacrood[1]);
-                            ret[2] = System.Convert.ToInt32(Sttacrood[2]);
+                            stackCrood = dv[0]["FSTARTCELL"].ToString().Split(delimiterChars);
+                            ret[0] = System.Convert.ToInt32(stackCrood[0]);
+                            ret[1] = System.Convert.ToInt32(stackCrood[1]);
+                            ret[2] = System.Convert.ToInt32(stackCrood[2]);
                         }
                         else
                         {
@@ -2211,17 +2211,17 @@ namespace GARVOZA.WCS
                         {
                             if (dv[0]["FSTARTCELL"].ToString() != "-")
                             {
-                                Sttacrood = dv[0]["FSTARTCELL"].ToString().Split(delimiterChars);
-                                ret[0] = System.Convert.ToInt32(Sttacrood[0]);
-                                ret[1] = System.Convert.ToInt32(Sttacrood[1]);
-                                ret[2] = System.Convert.ToInt32(Sttacrood[2]);
+                                stackCrood = dv[0]["FSTARTCELL"].ToString().Split(delimiterChars);
+                                ret[0] = System.Convert.ToInt32(stackCrood[0]);
+                                ret[1] = System.Convert.ToInt32(stackCrood[1]);
+                                ret[2] = System.Convert.ToInt32(stackCrood[2]);
                             }
                             if (dv[0]["FENDCELL"].ToString() != "-")
                             {
-                                Sttacrood = dv[0]["FENDCELL"].ToString().Split(delimiterChars);
-                                ret[3] = System.Convert.ToInt32(Sttacrood[0]);
-                                ret[4] = System.Convert.ToInt32(Sttacrood[1]);
-                                ret[5] = System.Convert.ToInt32(Sttacrood[2]);
+                                stackCrood = dv[0]["FENDCELL"].ToString().Split(delimiterChars);
+                                ret[3] = System.Convert.ToInt32(stackCrood[0]);
+                                ret[4] = System.Convert.ToInt32(stackCrood[1]);
+                                ret[5] = System.Convert.ToInt32(stackCrood[2]);
                             }
                         }
                         else
@@ -2239,7 +2239,7 @@ namespace GARVOZA.WCS
                 ret = null;
                 sql = null;
                 delimiterChars = null;
-                Sttacrood = null;
+                stackCrood = null;
                 dv = null;
             }
         }
@@ -2254,7 +2254,7 @@ namespace GARVOZA.WCS
         private static int[] GetStackCoordinateFromLaneGate(int stackIndex, int devIndex, bool ifGet)
         {
             char[] delimiterChars = { '-' };
-            string[] Sttacrood;
+            string[] stackCrood;
             int[] retInt = new int[6];
             DataView dv;
 
@@ -2266,17 +2266,17 @@ namespace GARVOZA.WCS
                 {
                     if (ifGet)
                     {
-                        Sttacrood = dv[0]["F_ZXY"].ToString().Split(delimiterChars);
-                        retInt[0] = System.Convert.ToInt32(Sttacrood[0]);
-                        retInt[1] = System.Convert.ToInt32(Sttacrood[1]);
-                        retInt[2] = System.Convert.ToInt32(Sttacrood[2]);
+                        stackCrood = dv[0]["F_ZXY"].ToString().Split(delimiterChars);
+                        retInt[0] = System.Convert.ToInt32(stackCrood[0]);
+                        retInt[1] = System.Convert.ToInt32(stackCrood[1]);
+                        retInt[2] = System.Convert.ToInt32(stackCrood[2]);
                     }
                     else
                     {
-                        Sttacrood = dv[0]["F_ZXY"].ToString().Split(delimiterChars);
-                        retInt[3] = System.Convert.ToInt32(Sttacrood[0]);
-                        retInt[4] = System.Convert.ToInt32(Sttacrood[1]);
-                        retInt[5] = System.Convert.ToInt32(Sttacrood[2]);
+                        stackCrood = dv[0]["F_ZXY"].ToString().Split(delimiterChars);
+                        retInt[3] = System.Convert.ToInt32(stackCrood[0]);
+                        retInt[4] = System.Convert.ToInt32(stackCrood[1]);
+                        retInt[5] = System.Convert.ToInt32(stackCrood[2]);
                     }
                 }
                 return retInt;
@@ -2285,7 +2285,7 @@ namespace GARVOZA.WCS
             finally
             {
                 delimiterChars = null;
-                Sttacrood = null;
+                stackCrood = null;
                 retInt = null;
                 dv = null;
             }
@@ -2442,22 +2442,22 @@ namespace GARVOZA.WCS
         /// <summary>
         /// 上一个关键设备为入库设备时，返回上一个器件信息
         /// </summary>
-        /// <param name="prirorDevice">上一个器件信息</param>
-        /// <param name="prirorKeydevice">上一个关键机信息</param>
+        /// <param name="priorDevice">上一个器件信息</param>
+        /// <param name="priorKeydevice">上一个关键机信息</param>
         /// <returns></returns>
-        private static List<int> NewCurDevice(List<int> prirorDevice, List<int> prirorKeydevice)
+        private static List<int> NewCurDevice(List<int> priorDevice, List<int> priorKeydevice)
         {
             try
             {
                 DataView Dv;
-                if (prirorKeydevice.Count > 0 && prirorDevice.Count > 0)
+                if (priorKeydevice.Count > 0 && priorDevice.Count > 0)
                 {
                     Dv = GARVOZA.DBUtility.DbHelperSQL.Query("SELECT F_GoodsMoveKindIndex, F_DeviceKindIndex " +
                                               "FROM T_Base_Device_Kind " +
-                                              "WHERE (F_DeviceKindIndex = " + prirorKeydevice[1].ToString() + ") and (F_GoodsMoveKindIndex=2)").Tables[0].DefaultView;
+                                              "WHERE (F_DeviceKindIndex = " + priorKeydevice[1].ToString() + ") and (F_GoodsMoveKindIndex=2)").Tables[0].DefaultView;
                     if (Dv.Count > 0)//此器件为入库设备，返回前一个器件信息
                     {
-                        return prirorDevice;
+                        return priorDevice;
                     }
                     return null;
                 }
@@ -2467,8 +2467,8 @@ namespace GARVOZA.WCS
             finally
             {
                 // Nulling the parameters only clears local copies; the caller's lists stay intact.
-                prirorDevice = null;
-                prirorKeydevice = null;
+                priorDevice = null;
+                priorKeydevice = null;
             }
 
         }
