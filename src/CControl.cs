@@ -921,7 +921,7 @@ namespace GARVOZA.WCS
                                             case 0: aheadDetectState.Append("有物"); break;
                                             case 1: aheadDetectState.Append("高位"); break;
                                         }
-                                        AheadDetectUnallow.Append(Convert.ToInt32(-_tdeviceIndex).ToString() + aheadDetectState.ToString() + "光电开关不遮挡！");
+                                        AheadDetectUnallow.Append((-_tdeviceIndex).ToString() + aheadDetectState.ToString() + "光电开关不遮挡！");
                                     }
                                     // -1 means the sensor could not be read, and sending is
                                     // blocked without writing a reason.

@@ -145,7 +145,7 @@ namespace GARVOZA.WCS
         }
 
         [DllImport("user32")]
-        private static extern bool AnimateWindow(nint hwnd, int dwTime, int dwFlags);
+        private static extern bool AnimateWindow(IntPtr hwnd, int dwTime, int dwFlags);
 
         public FrmMain()
         {
