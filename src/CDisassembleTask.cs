@@ -1956,13 +1956,10 @@ namespace GARVOZA.WCS
                 int RouteIDsub = GetRouteIDsub(System.Convert.ToInt32(drv["fstack"].ToString()));
                 char[] delimiterChars = { '-' };
                 string[] stackCrood = (drv["FSTARTCELL"].ToString()).Split(delimiterChars);
-                int NumParam1 = System.Convert.ToInt32(stackCrood[0].ToString());
-                int NumParam2 = System.Convert.ToInt32(stackCrood[1].ToString());
-                int NumParam3 = System.Convert.ToInt32(stackCrood[2].ToString());
-                // The first assignment is overwritten at once, so F_UseAwayFork is always written
-                // as "0".
-                string owner_device = "-";
-                owner_device = "0";
+                int NumParam1 = System.Convert.ToInt32(stackCrood[0]);
+                int NumParam2 = System.Convert.ToInt32(stackCrood[1]);
+                int NumParam3 = System.Convert.ToInt32(stackCrood[2]);
+                string owner_device = "0";
                 int FID = System.Convert.ToInt32(drv["FID"].ToString());
                 //新建监控设备命令索引值 stacker command
                 int index = ccf.GetMonitorIndex(FID, 4);
@@ -1970,7 +1967,7 @@ namespace GARVOZA.WCS
                     "values(" + RouteIDsub.ToString() + "," + FID.ToString() + "," + Mankind.ToString() + "," + index.ToString() + "," + System.Convert.ToInt32(drv["fstack"].ToString()).ToString() + ",2," + NumParam1.ToString() + "," + NumParam2.ToString() + "," + NumParam3.ToString() + ",0,0,0,'" + owner_device + "','" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "')";
                 // The row count is not checked, so success is reported whenever no exception
                 // occurs.
-                int returnInt = GARVOZA.DBUtility.DbHelperSQL.ExecuteSql(sql);
+                GARVOZA.DBUtility.DbHelperSQL.ExecuteSql(sql);
 
                 return 1;
             }

@@ -98,8 +98,8 @@ namespace GARVOZA.WCS
         {
             // Empty search text leaves both the filter and the grid unchanged.
             if (textBox1.Text.Trim().Length == 0) return;
-            int searchIndex = 0;
-            bool isNumber=int.TryParse(textBox1.Text.Trim(), out searchIndex);
+            int iTemp = 0;
+            bool bolIfNumber=int.TryParse(textBox1.Text.Trim(), out iTemp);
             if (comboBox1.Text=="表箱条码") {
                 // Doubling quotes keeps a barcode containing an apostrophe inside the LIKE
                 // literal. The match is a substring match.
@@ -110,7 +110,7 @@ namespace GARVOZA.WCS
             {
                 // Index searches need integer text. Otherwise the box is cleared and the previous
                 // filter stays.
-                if (!isNumber)
+                if (!bolIfNumber)
                 {
                     textBox1.Text = string.Empty;
                     return;
@@ -121,7 +121,7 @@ namespace GARVOZA.WCS
 
             if (comboBox1.Text == "调度任务索引")
             {
-                if (!isNumber)
+                if (!bolIfNumber)
                 {
                     textBox1.Text = string.Empty;
                     return;
